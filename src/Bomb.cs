@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class Bomb : MonoBehaviour
+{
+	private int id;
+	public int Damage;
+	/// <summary>
+	/// Shared by all bombs; ids start at 1 so 0 can mean unassigned.
+	/// </summary>
+	static int idCounter = 0;
+	public int GetId(){
+		// Assigned lazily on first request and kept after that.
+		if (id == 0) {
+			idCounter++;
+			id = idCounter;
+		}
+		return id;
+	}
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class ObjectTracker : MonoBehaviour {
+
+    public SpawnableGameObject spawnableGameObject;
+
+    public int currentGridID;
+
+    public Vector2 currentGridLocation;
+
+	// Update is called once per frame
+	void Update () {
+        // Does nothing until a spawnable object is assigned.
+        if(spawnableGameObject == null)
+        {
+            return;
+        }
+
+        // The check for a sleeping, idle box has no action yet.
+        if (spawnableGameObject.gridBox != null && !spawnableGameObject.gridBox.isAwake() && spawnableGameObject.gridBox.valid)
+        {
+
+        }
+        
+	}
+
+    public void DestroyObject()
+    {
+    }
+
+    void OnEnable()
+    {
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using System.Collections;
+
+public class TurretParticleEffect : MonoBehaviour {
+    public GameObject astroid;
+    public Transform spawnPosition;
+
+    void OnEnable()
+    {
+     
+        StartCoroutine(DestroyAstroid());
+    }
+  IEnumerator DestroyAstroid()
+    {
+        // Waits one frame after enabling before spawning the pooled object, then another frame
+        // before destroying it through Health, so it is active and in the grid for a frame first.
+        yield return null; 
+        GameObject obj = SpawnPool.instance.Get(astroid.name);
+        obj.SetActive(true);
+        obj.transform.position =spawnPosition.position;
+        obj.transform.rotation = spawnPosition.rotation; 
+        // The object is registered with the grid before DestroyObject runs, so any cleanup done by
+        // the grid will see it.
+        GridController.instance.addToGrid(new SpawnableGameObject(obj));
+       yield return null; 
+        obj.GetComponent<Health>().DestroyObject();
+    }
+}
