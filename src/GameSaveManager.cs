@@ -71,6 +71,7 @@ public class GameSaveManager : MonoBehaviour
     void Start()
     {
         GooglePlayGames.PlayGamesPlatform.Activate();
+        Social.localUser.Authenticate((bool success) => doneAuthenticateing());
     }
 
     public void GameJoltLoad(string data)
@@ -298,6 +299,13 @@ public class GameSaveManager : MonoBehaviour
 
     private void Load()
     {
+        savedGame = PlayerPrefsSerializer.Load<SavedGame>("savedGame1");
+        CheckSavedGame();
+        if (!alreadyRan)
+        {
+            Application.LoadLevel("LoadingScene");
+            alreadyRan = true;
+        }
     }
 
     public void CheckSavedGame()

@@ -26,6 +26,13 @@ public class ObjectTracker : MonoBehaviour {
 
     public void DestroyObject()
     {
+        // Leaves the grid once, so the object does not come back when its cell wakes.
+        if (spawnableGameObject != null)
+        {
+            GridController.instance.RemoveFromGrid(spawnableGameObject);
+            spawnableGameObject = null;
+        }
+        gameObject.SetActive(false);
     }
 
     void OnEnable()

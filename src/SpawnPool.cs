@@ -99,6 +99,7 @@ public class SpawnPool : MonoBehaviour {
 		}
 		// Set only after both pools are full and the loading screen has been notified.
 		doneLoading = true;
+		SendMessage("DoneLoading", SendMessageOptions.DontRequireReceiver);
 		yield return null;
 	}
 	/// <summary>
