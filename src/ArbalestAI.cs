@@ -43,6 +43,7 @@ public class ArbalestAI : MonoBehaviour {
 	void Awake()
 	{
 		gameController = GameObject.Find ("GameController");
+		powerUpController = gameController.GetComponent<PowerUpController> ();
 		player = GameObject.Find ("Player");
 		stealthMode = false;
 		UpdateWorldPositions ();
@@ -107,8 +108,37 @@ public class ArbalestAI : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// Scales shipRange down while stealth is active and restores it afterwards, by the stealth
+	/// upgrade stage as Turret does.
+	/// </summary>
 	public void GetRange()
 	{
+		if(!stealthMode && powerUpController.StealthMode() && tempDistance == -1)
+		{
+			stealthMode = powerUpController.StealthMode();
+			tempDistance = shipRange;
+			float num = 0f;
+			switch(GameSaveManager.instance.GetUpgradeStage(Upgrades.StealthMode))
+			{
+			case 0: num = 0.85f;
+				break;
+			case 1: num = 0.7f;
+				break;
+			case 2: num = 0.55f;
+				break;
+			case 3: num = 0.4f;
+				break;
+			default: num = 0.85f;
+				break;
+			}
+			shipRange = shipRange * num;
+		}
+		else if(stealthMode && !powerUpController.StealthMode()) {
+			stealthMode = powerUpController.StealthMode();
+			shipRange = tempDistance;
+			tempDistance = -1;
+		}
 	}
 
 	private void Shoot(){

@@ -81,8 +81,8 @@ public class AstroidParticleController : MonoBehaviour
 	{
 		// The HUD's volumePercent is stored but not used to set the volume below.
 		volumePercent = SFXHUDController.instance.volumePercent;
-		realVolumePercent = GameSaveManager.instance.GetSFXVolume () / 1.0f;
-		mute = GameSaveManager.instance.GetMute ();
+		realVolumePercent = NewGameSaveManager.instance.sfxVolume / 1.0f;
+		mute = NewGameSaveManager.instance.muted;
 
 		// Example: a base volume of 0.8 with a saved SFX volume of 0.5 gives 0.4.
 		GetComponent<AudioSource> ().volume = volume * realVolumePercent;

@@ -10,9 +10,9 @@ public class DaBomb : MonoBehaviour
 	public float bombForce;
 
 	public void Bomb(){
-		// Taken from the pool by name and shown where it already is; position and force are not
-		// set here.
+		// Taken from the pool by name and shown at the bomb spawn.
 		daBomb = spawnPool.Get("Atomic Bomb");
+		daBomb.transform.position = bombSpawn.transform.position;
 		daBomb.SetActive (true);
 	}
 }

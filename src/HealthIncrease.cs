@@ -16,8 +16,19 @@ public class HealthIncrease : MonoBehaviour {
 
 	private PowerUpController powerUpController;
 
-	void Update () {
+	void Awake () {
+		player = GameObject.Find("Player");
+		gameController = GameObject.Find("GameController");
+		powerUpController = gameController.GetComponent<PowerUpController>();
+	}
 
+	void Update () {
+		// While the health magnet is on, a pickup within reach flies to the ship, faster as it nears.
+		targetDistance = Vector2.Distance(transform.position, player.transform.position);
+		if (powerUpController.HealthMag() && targetDistance < distanceNeeded) {
+			float speed = Mathf.Min(forwardSpeed * distanceNeeded / targetDistance, maxSpeed);
+			transform.position = Vector2.MoveTowards(transform.position, player.transform.position, speed * Time.deltaTime);
+		}
 	}
 
 	void OnCollisionEnter2D(Collision2D collision) {
@@ -27,8 +38,6 @@ public class HealthIncrease : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter2D(Collider2D collision) {
-		// player is never assigned in this class, so this trigger path depends on it being set by
-		// other means.
 		if (collision.transform.tag == player.tag) {
 			GetHealth();
 		} 
@@ -46,7 +55,8 @@ public class HealthIncrease : MonoBehaviour {
 		if (p != null){
 			p.OnDead();
 		}
-		this.gameObject.SetActive(false);
+		SFXHUDController.instance.Play(pickUpSfx);
+		objectTracker.DestroyObject();
 	}
 
 }

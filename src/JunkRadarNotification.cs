@@ -59,6 +59,7 @@ public class JunkRadarNotification : MonoBehaviour {
 	}
 
 	void OnDisable(){
+		gameController.GetComponent<PowerUpController>().RemoveFromJunkRadarList(gameObject);
 		if (targetInstantiated != null) {
 			targetInstantiated.SetActive(false);
 		}

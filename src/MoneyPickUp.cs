@@ -34,6 +34,9 @@ public class MoneyPickUp : MonoBehaviour
 	public AudioClip pickUpSfx;
 
 	public ObjectTracker objectTracker;
+	public float magnetDistance = 10f;
+	public float magnetSpeed = 8f;
+	private PowerUpController powerUpController;
 	// Use this for initialization
 	void Awake ()
 	{
@@ -45,6 +48,7 @@ public class MoneyPickUp : MonoBehaviour
 		pickupScale = new Vector3 (1, 1, 1);
 		goalScale = new Vector3 (0.5f, 0.5f, 0.5f);
 		stats = GameObject.Find ("GameController").GetComponent<Stats> ();
+		powerUpController = stats.GetComponent<PowerUpController> ();
 
 	}
 
@@ -64,6 +68,10 @@ public class MoneyPickUp : MonoBehaviour
 	{
 		switch (state) {
 		case State.idle:
+			// While the money magnet is on, a pickup within reach flies to the ship.
+			if (powerUpController.MoneyMag () && Vector2.Distance (transform.position, player.transform.position) < magnetDistance) {
+				transform.position = Vector2.MoveTowards (transform.position, player.transform.position, magnetSpeed * Time.deltaTime);
+			}
 			break;
 		case State.toShip:
 			time += Time.deltaTime;

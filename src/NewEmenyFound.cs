@@ -27,8 +27,7 @@ public class NewEmenyFound : MonoBehaviour
     {
 
         yield return null;
-        // found is never set inside this loop, so it keeps running until the object is disabled
-        // and OnDisable stops it.
+        // Runs until the enemy is first seen on screen, which marks it found in the save.
         while (found == false)
         {
             
@@ -40,8 +39,8 @@ public class NewEmenyFound : MonoBehaviour
             // The position check uses pixel coordinates, counting the screen edges as inside.
             if (screenPos.x >= 0  && screenPos.x <= Screen.width && screenPos.y >= 0 && screenPos.y <= Screen.height)
             {
-                yield return null;
-
+                GameSaveManager.instance.EnemyFound(enemyNumber);
+                found = true;
             }
         }
     }

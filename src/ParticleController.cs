@@ -47,6 +47,10 @@ public class ParticleController : MonoBehaviour
 			GameObject go = NewSpawnPool.instance.getGameObject (particles);
 			go.transform.position = transform.position;
 			go.transform.rotation = transform.rotation;
+			ExplosionParticleEffect explosion = go.GetComponent<ExplosionParticleEffect> ();
+			if (explosion != null) {
+				explosion.SetVelocity (velocity);
+			}
 		}
 
 		if (score != null) {

@@ -17,6 +17,7 @@ public class PowerUp : MonoBehaviour {
 	void Awake () {
 		player = GameObject.Find("Player");
 		gameController = GameObject.Find("GameController");
+		pwrUpCon = gameController.GetComponent<PowerUpController>();
 		particle = GetComponent<ParticleController>();
 	}
 
@@ -31,14 +32,16 @@ public class PowerUp : MonoBehaviour {
 
 	public void GetPowerUp(){
 
-		// Only powerUpInt 5 has an effect, adding a multi-shot level. Every other value only
-		// consumes the pickup.
+		// The piece goes to the power-up controller; the multi-shot piece (5) also adds a
+		// multi-shot level.
 		if (powerUpInt == 5){
 			Stats.instance.multiShotLevel++;
 		}
+		pwrUpCon.AddPieceOfJunk(powerUpInt);
 		if (particle != null){
 			particle.OnDead();
 		}
-		this.gameObject.SetActive(false);
+		SFXHUDController.instance.Play(pickUpSfx);
+		objectTracker.DestroyObject();
 	}
 }

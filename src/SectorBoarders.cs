@@ -57,6 +57,10 @@ public class SectorBoarders : MonoBehaviour {
             // Sectors start at 1: distance 0..99 is sector 1, 100..199 is sector 2 with the
             // default size.
             currentSector = Mathf.FloorToInt(distance / sectorSize) + 1;
+            // Crossing outward into the next sector brings an asteroid shower.
+            if (stats.GetSector() > 0 && currentSector > stats.GetSector()) {
+                AstroidShowerSpanner.instance.StartAstroidShower(5f);
+            }
             stats.SetSector(currentSector);
 
             // are we coming up on the end of our sector?

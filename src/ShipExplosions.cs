@@ -221,7 +221,18 @@ public class ShipExplosions : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// The broken piece flies off as a copy that ShipPiece pushes away from the ship and fades.
+	/// </summary>
 	private void FlyAway(GameObject piece, Vector3 pieceDirection){
+		GameObject copy = Instantiate(piece, piece.transform.position, piece.transform.rotation);
+		if (copy.GetComponent<Rigidbody2D>() == null){
+			copy.AddComponent<Rigidbody2D>().gravityScale = 0;
+		}
+		if (copy.GetComponent<ShipPiece>() == null){
+			copy.AddComponent<ShipPiece>();
+		}
+		Destroy(copy, 2f);
 	}
 
 	void OnDisable(){

@@ -31,6 +31,7 @@ public class TurretController : MonoBehaviour
 	/// stage 0..3 to the second through fifth controller.
 	/// </summary>
 	int upgradeNumber;
+	Vector3 aim;
 
 	// Use this for initialization
 	void Start ()
@@ -169,22 +170,28 @@ public class TurretController : MonoBehaviour
 	}
 
 	public void Fire(){
-		// Levels 1 to 4 all fire through upgradeOneController; a level outside 0..4 fires nothing.
+		// Each level 1 to 4 fires its own controller, aimed where GetTurret was last aimed; a level
+		// outside 0..4 fires nothing.
 		switch(Stats.instance.multiShotLevel){
 		case 0:
+			defaultTurretController.GetTurret(aim);
 			defaultTurretController.Fire(0);
 			break;
 		case 1:
+			upgradeOneController.GetTurret(aim);
 			upgradeOneController.Fire();
 			break;
 		case 2:
-			upgradeOneController.Fire();
+			upgradeTwoController.GetTurret(aim);
+			upgradeTwoController.Fire();
 			break;
 		case 3:
-			upgradeOneController.Fire();
+			upgradeThreeController.GetTurret(aim);
+			upgradeThreeController.Fire();
 			break;
 		case 4:
-			upgradeOneController.Fire();
+			upgradeFourController.GetTurret(aim);
+			upgradeFourController.Fire();
 			break;
 		}
 	}
@@ -194,6 +201,7 @@ public class TurretController : MonoBehaviour
 	/// controllers uses the direction last passed here.
 	/// </summary>
 	public GameObject GetTurret(Vector3 direction){
+		aim = direction;
 		if (powerUpController != null && powerUpController.DoubleShot ()) {
 			// Stage -1 and unknown stages fall back to the default controller.
 			switch (upgradeNumber) {

@@ -73,8 +73,8 @@ public class UpgradeFourTurretController : MonoBehaviour
 	void OnEnable(){
 		audioSource.pitch = turretPitch;
 		nextTimePlay = Time.time;
-		MuteEverything (GameSaveManager.instance.GetMute ());
-		currentVolumeWOPercent = GameSaveManager.instance.GetSFXVolume ();
+		MuteEverything (NewGameSaveManager.instance.muted);
+		currentVolumeWOPercent = NewGameSaveManager.instance.sfxVolume;
 		currentVolumeWPercent = currentVolumeWOPercent * volumePercent;
 		GetComponent<AudioSource> ().volume = currentVolumeWPercent;
 		bigBerthaPercent = bulletCount / bigBerthaBullet;
