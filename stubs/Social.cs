@@ -149,6 +149,14 @@ namespace GooglePlayGames
         public void ShowLeaderboardUI(string board)
         {
             Debug.Log(scores.TryGetValue(board, out long best) ? "Leaderboard " + board + ": best " + best : "Leaderboard " + board + ": no scores");
+            Overlay();
+        }
+
+        /// <summary>The service's screen covers the app, which is paused until it is closed.</summary>
+        static void Overlay()
+        {
+            Engine.ApplicationPause(true);
+            Engine.ApplicationPause(false);
         }
 
         public void ShowAchievementsUI()
@@ -161,6 +169,7 @@ namespace GooglePlayGames
             {
                 Debug.Log("Achievement " + a.Key + ": " + a.Value + " steps");
             }
+            Overlay();
         }
 
         internal static void ResetState()
