@@ -197,6 +197,7 @@ public partial class GamePlayScene
         Text bestTime = Make.Object("BestTimeText", uiHighScores, 2, 1).AddComponent<Text>();
         controller.bestTime = new[] { bestTime };
         controller.highScore = new Text[0];
+        UiButton("TimeLeaderboardButton", uiHighScores, 5, 1, "Board", controller.ShowLeaderboards);
 
         menu.google = Make.Object("GooglePlay", uiHighScores, 0, -1);
         menu.googlePlayHighScore = UiClickable("LeaderboardButton", menu.google, -1.5f, 0);
@@ -474,11 +475,11 @@ public partial class GamePlayScene
             if (smartCamera != null) smartCamera.SetStartPositionAndSize();
             if (GameSaveManager.instance != null) GameSaveManager.instance.IncrementPlayCount();
         });
-        // Dead: the run is over (GamePlaying turns false, the HUD goes), then the death screen.
+        // Dead: the HUD goes and the death screen shows (MenuController ends the run once the
+        // ship is hidden).
         uiMenuEvent.m_OnDead.AddListener(() =>
         {
-            if (menus != null) menus.ChangeState(MenuController.MenuState.MainMenu);
-            mainMenu.SetActive(false);
+            hud.SetActive(false);
             uiDeathButtons.SetActive(false);
             uiDeathScreen.SetActive(true);
         });

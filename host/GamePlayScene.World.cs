@@ -87,6 +87,7 @@ public partial class GamePlayScene
         {
             GameObject tile = Make.SpriteObject("BackgroundTile", background);
             tile.transform.position = new Vector3(corners[i, 0], corners[i, 1], 10);
+            tile.transform.localScale = new Vector3(20, 20, 1);   // the placeholder art is one unit
             tiles.backgrounds[i] = tile.transform;
         }
     }
@@ -382,7 +383,7 @@ public partial class GamePlayScene
         ship.turretController = turret;
         ship.shipExplosions = explosions;
         ship.recoilForce = 300;
-        ship.thrustForce = 20;
+        ship.thrustForce = 2;    // the thrust utility adds about 20 units a second over its 10 s
         ship.lightWeightMultiplier = 1.5f;
 
         powerUps.shipControllerScript = ship;

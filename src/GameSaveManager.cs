@@ -448,6 +448,7 @@ public class GameSaveManager : MonoBehaviour
     public void SetHints(bool hints)
     {
         savedGame.hints = hints;
+        Save();
     }
     public bool GetHints()
     {

@@ -63,11 +63,11 @@ public class MusicController : MonoBehaviour
             audioSource.mute = NewGameSaveManager.instance.muted;
         }
 
-        // Volume is re-applied from the save every frame, so a volume set by MuffleMusic lasts at
-        // most one frame unless the saved volume changes too.
-        if (audioSource.volume != NewGameSaveManager.instance.musicVolume * percentVolume)
+        // A new saved volume is applied at once (and ends a muffle); otherwise MuffleMusic's volume stays.
+        if (chosenVolume != NewGameSaveManager.instance.musicVolume)
         {
-            audioSource.volume = NewGameSaveManager.instance.musicVolume * percentVolume;
+            chosenVolume = NewGameSaveManager.instance.musicVolume;
+            audioSource.volume = chosenVolume * percentVolume;
         }
     }
 

@@ -171,11 +171,14 @@ public class TurretController : MonoBehaviour
 
 	public void Fire(){
 		// Each level 1 to 4 fires its own controller, aimed where GetTurret was last aimed; a level
-		// outside 0..4 fires nothing.
+		// outside 0..4 fires nothing. At level 0 the everlasting power-up fires the piercing model
+		// shown, its bullets passing through as many targets as the upgrade stage plus one.
 		switch(Stats.instance.multiShotLevel){
 		case 0:
-			defaultTurretController.GetTurret(aim);
-			defaultTurretController.Fire(0);
+			bool everlasting = powerUpController != null && powerUpController.EverlastingBullet ();
+			DefaultTurretController single = everlasting ? GetTurret(aim).GetComponent<DefaultTurretController>() : defaultTurretController;
+			single.GetTurret(aim);
+			single.Fire(everlasting ? upgradeNumber + 1 : 0);
 			break;
 		case 1:
 			upgradeOneController.GetTurret(aim);
