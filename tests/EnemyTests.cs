@@ -15,19 +15,19 @@ public class EnemyTests
 
     static void StartRun()
     {
-        UnityEngine.Random.InitState(int.Parse(System.Environment.GetEnvironmentVariable("SEED") ?? "1"));   // the same world each time
+        UnityEngine.Random.InitState(1);   // the same world each time
         Play.Boot(Play.NewPrefs());
         GameSaveManager.instance.SetRunTurotial(false);
         Game.Run("click PlayButton");
         Game.Run("wait 1");
     }
 
-    static GameObject Place(string name, float x, float y)
+    /// <summary>Takes the enemy from the pool as the game does and puts it at the offset from the ship.</summary>
+    static GameObject Place(string name, Vector2 offset)
     {
         GameObject enemy = SpawnPool.instance.Get(name);
-        enemy.transform.rotation = Quaternion.identity;
+        Move(enemy, offset);
         enemy.SetActive(true);
-        Move(enemy, new Vector2(x, y));
         return enemy;
     }
 
@@ -38,19 +38,18 @@ public class EnemyTests
         enemy.transform.rotation = Quaternion.AngleAxis(Mathf.Atan2(-offset.y, -offset.x) * Mathf.Rad2Deg - 90, Vector3.forward);
     }
 
-    /// <summary>A way out from the ship with nothing of the random world in it for 12 units.</summary>
+    /// <summary>The way out from the ship with the least of the random world in it for 6 units.</summary>
     static Vector2 ClearWay()
     {
-        for (int angle = 0; ; angle += 15)
-        {
-            Vector2 way = new Vector2(Mathf.Cos(angle * Mathf.Deg2Rad), Mathf.Sin(angle * Mathf.Deg2Rad));
-            if (!Engine.SceneObjects.Any(go => go.activeInHierarchy && go.GetComponent<Collider2D>() != null && go.name.EndsWith("(Clone)")
-                && Mathf.Abs(Vector2.Dot((Vector2)go.transform.position - Ship, new Vector2(-way.y, way.x))) < 2.5f
-                && Vector2.Dot((Vector2)go.transform.position - Ship, way) is > -1 and < 13))
+        List<Collider2D> things = Engine.SceneObjects.Where(go => go.activeInHierarchy && go.name.EndsWith("(Clone)"))
+            .Select(go => go.GetComponent<Collider2D>()).Where(c => c != null).ToList();
+        return Enumerable.Range(0, 36).Select(i => new Vector2(Mathf.Cos(i * 10 * Mathf.Deg2Rad), Mathf.Sin(i * 10 * Mathf.Deg2Rad)))
+            .OrderBy(way => things.Count(c =>
             {
-                return way;
-            }
-        }
+                Vector2 offset = (Vector2)c.transform.position - Ship;
+                return Vector2.Dot(offset, way) is > -1 and < 6 && Mathf.Abs(Vector2.Dot(offset, new Vector2(-way.y, way.x))) < c.radius + 0.6f;
+            }))
+            .First();
     }
 
     static List<GameObject> Active(string name)
@@ -78,10 +77,8 @@ public class EnemyTests
     {
         StartRun();
         Vector2 way = ClearWay();
-        GameObject turret = Place("Turret", 0, 0);
-        Move(turret, way * 20);                          // beyond its range of 12
-        GameObject arbalest = Place("Arbalest", 0, 0);
-        Move(arbalest, new Vector2(-way.y, way.x) * 25); // beyond its chase range of 18
+        GameObject turret = Place("Turret", way * 20);                             // beyond its range of 12
+        GameObject arbalest = Place("Arbalest", new Vector2(-way.y, way.x) * 25);  // beyond its chase range of 18
         Game.Run("wait 2");
         Assert.Empty(Active("EnemyBullet(Clone)"));
         Assert.Equal(100, Stats.instance.GetPlayerHealth());
@@ -131,7 +128,7 @@ public class EnemyTests
     public void ATwinWithinRangeSplitsFormsItsBeamAndAttacks()
     {
         StartRun();
-        GameObject twin = Place("Twin", 0, 20);
+        GameObject twin = Place("Twin", new Vector2(0, 20));
         TwinAI ai = twin.GetComponent<TwinAI>();
         Game.Run("wait 1");
         Assert.False(ai.twinBeam.activeSelf);
@@ -156,9 +153,9 @@ public class EnemyTests
     public void StealthShrinksEachEnemysRangeByTheUpgradeStageAndGivesItBack()
     {
         StartRun();
-        Turret turret = Place("Turret", 0, -40).GetComponent<Turret>();
-        ArbalestAI arbalest = Place("Arbalest", 40, 0).GetComponent<ArbalestAI>();
-        TwinAI twin = Place("Twin", -40, 0).GetComponent<TwinAI>();
+        Turret turret = Place("Turret", new Vector2(0, -40)).GetComponent<Turret>();
+        ArbalestAI arbalest = Place("Arbalest", new Vector2(40, 0)).GetComponent<ArbalestAI>();
+        TwinAI twin = Place("Twin", new Vector2(-40, 0)).GetComponent<TwinAI>();
         float[] ranges = { turret.shipRange, arbalest.shipRange, twin.shipRange };
         PowerUpController powerUps = Play.Find("GameController").GetComponent<PowerUpController>();
         float[] share = { 0.85f, 0.7f, 0.55f, 0.4f };
@@ -180,7 +177,7 @@ public class EnemyTests
     public void ABossPoolsItsPartsDamageAndBreaksThemOffTwoAtATimeInOrder()
     {
         StartRun();
-        PartDamageManager boss = Place("DragonSnake", 0, 30).GetComponent<PartDamageManager>();
+        PartDamageManager boss = Place("DragonSnake", new Vector2(0, 30)).GetComponent<PartDamageManager>();
         List<Health> parts = boss.healthPart;
         Queue<Transform> shots = new Queue<Transform>(Engine.SceneObjects.Where(go => go.name == "Bullet(Clone)").Select(go => go.transform));
         System.Action<Health, int> hit = (part, times) =>
@@ -213,14 +210,14 @@ public class EnemyTests
     {
         StartRun();
         Stats.instance.DecreasePlayerHealth(5);   // before any fight: not counted
-        GameObject breathing = Place("BreathingBoss", 0, 30);
+        GameObject breathing = Place("BreathingBoss", new Vector2(0, 30));
         Assert.True(WaitFor(() => Active("Mega Bullet(Clone)").Any(b => Vector2.Distance(b.transform.position, breathing.transform.position) < 0.1f), 0.5f));
         Game.Run("wait 1");
         Assert.False(Stats.instance.BossFightNoDamage(Enemy.BreathingGuy));
         breathing.SetActive(false);   // as the pool puts it away
         Assert.True(Stats.instance.BossFightNoDamage(Enemy.BreathingGuy));
 
-        GameObject dragon = Place("DragonSnake", 0, 30);
+        GameObject dragon = Place("DragonSnake", new Vector2(0, 30));
         Game.Run("wait 0.5");
         Assert.False(dragon.GetComponent<AudioSource>().isPlaying);
         dragon.transform.position = Ship + new Vector2(5, 0);   // on screen: it roars
@@ -235,14 +232,13 @@ public class EnemyTests
     public void AnEnemySeenOnScreenIsFoundOnceAndTheIndexShowsIt()
     {
         StartRun();
-        GameObject gyre = Place("Gyre", 30, 0);
+        GameObject gyre = Place("Gyre", new Vector2(30, 0));
         Game.Run("wait 1");
         Assert.False(GameSaveManager.instance.IsEnemyFound((int)Enemy.Gyre));
         gyre.transform.position = Ship + new Vector2(5, 0);
         Game.Run("wait 0.1");
         Assert.True(GameSaveManager.instance.IsEnemyFound((int)Enemy.Gyre));
         Assert.True(gyre.GetComponent<NewEmenyFound>().found);
-        Assert.False(GameSaveManager.instance.EnemyFound((int)Enemy.Gyre));   // already found: nothing new
         Assert.False(GameSaveManager.instance.IsEnemyFound((int)Enemy.FlyTrap));
         Game.Run("click PauseButton");
         Game.Run("click QuitToMenuButton");

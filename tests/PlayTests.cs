@@ -11,9 +11,16 @@ public class PlayTests
     [Fact]
     public void TapsFireTowardThemAndTheRecoilPushesTheShipAwayWhileTheHudTimeRuns()
     {
-        Flight.StartRun();
+        Play.Boot(Play.NewPrefs());
+        Assert.Equal(2, Flight.Active("Engine").Count);
+        Assert.Equal("clicked PlayButton", Game.Run("click PlayButton"));
+        Assert.Empty(Flight.Active("Engine"));
+        Assert.Equal(2, Flight.Active("EngineBurst(Clone)").Count);
+        Game.Run("wait 1");
         Assert.True(MenuController.instance.GamePlaying());
         Assert.True(GamePlayScene.Current.hud.activeInHierarchy);
+        AudioSource music = MusicController.instance.GetComponent<AudioSource>();
+        Assert.True(music.isPlaying && music.clip.name == "gameWhole", "the game music plays");
         Rigidbody2D ship = ShipController.instance.GetComponent<Rigidbody2D>();
         string timeBefore = Flight.Text("TimeCounter");
 
@@ -23,9 +30,9 @@ public class PlayTests
             Vector2 target = Flight.Tap(screen);
             Vector2 aim = (target - (Vector2)ShipController.instance.transform.position).normalized;
 
-            GameObject bullet = Assert.Single(Flight.Fired());
-            Vector2 bulletVelocity = bullet.GetComponent<Rigidbody2D>().velocity;
-            Assert.True(Vector2.Dot(bulletVelocity.normalized, aim) > 0.99f, "the bullet flies toward the tap");
+            // One bullet, or more if a multi-shot power-up lying near the start was picked up.
+            GameObject bullet = Flight.Fired().OrderByDescending(go => Vector2.Dot(go.GetComponent<Rigidbody2D>().velocity.normalized, aim)).First();
+            Assert.True(Vector2.Dot(bullet.GetComponent<Rigidbody2D>().velocity.normalized, aim) > 0.99f, "the bullet flies toward the tap");
             Vector2 push = ship.velocity - shipVelocity;
             Assert.True(push.magnitude > 1f && Vector2.Dot(push.normalized, aim) < -0.99f, "the recoil pushes the ship away from the tap");
             Assert.Equal(ShipController.instance.transform.position, ShipController.instance.shipPosition);
@@ -40,7 +47,8 @@ public class PlayTests
             Assert.True(Vector2.Dot(((Vector2)ShipController.instance.transform.position - shipStart), push) > 0, "the ship moves along its push");
         }
 
-        Game.Run("wait 1.5");
+        Game.Run("wait 2");
+        Assert.Empty(Engine.SceneObjects.FindAll(go => go.activeInHierarchy && go.name == "Bullet(Clone)"));
         Assert.NotEqual(timeBefore, Flight.Text("TimeCounter"));
         Assert.StartsWith("00:0", Flight.Text("TimeCounter"));
         Assert.True(Stats.instance.GetTime() > 2.5f);
@@ -71,6 +79,30 @@ public class PlayTests
         Assert.InRange(camera.x, tiles.Min(t => t.x), tiles.Max(t => t.x));
         Assert.InRange(camera.y, tiles.Min(t => t.y), tiles.Max(t => t.y));
         Assert.Contains("BackgroundTile", Game.Show());
+    }
+
+    [Fact]
+    public void TheHealthBarAndTheHullFollowTheShipsHealth()
+    {
+        Flight.StartRun();
+        Transform bar = Flight.Active("HealthBar").Single().transform;
+        Assert.Equal(1f, bar.localScale.x, 3);
+        Assert.Equal(6, Flight.Active("HullPiece").Count);
+
+        Stats.instance.DecreasePlayerHealth(30);
+        Game.Run("wait 0.1");
+        Assert.Equal(0.7f, bar.localScale.x, 3);
+        Assert.Equal(4, Flight.Active("HullPiece").Count);
+        Assert.Contains(Flight.Active("HullPiece(Clone)"), go => go.GetComponent<Rigidbody2D>() != null);
+
+        Stats.instance.DecreasePlayerHealth(30);
+        Game.Run("wait 0.1");
+        Assert.Equal(2, Flight.Active("HullPiece").Count);
+
+        Stats.instance.IncresePlayerHealth(60);
+        Game.Run("wait 0.1");
+        Assert.Equal(1f, bar.localScale.x, 3);
+        Assert.Equal(6, Flight.Active("HullPiece").Count);
     }
 
     // Bullets and double bullets (name, count) that one shot at each multi-shot level fires: the

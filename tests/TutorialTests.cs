@@ -89,6 +89,8 @@ public class TutorialTests
         return Active("JunkMoney(Clone)").FindAll(m => Mathf.Abs(Vector2.Distance(m.transform.position, Ship) - 5) < 0.3f);
     }
 
+    static readonly List<string> seen = new List<string>();
+
     /// <summary>Runs frames until the condition holds (false if it did not within the time), noting the tutorial's notices.</summary>
     static bool WaitFor(System.Func<bool> condition, float seconds)
     {
@@ -102,8 +104,6 @@ public class TutorialTests
         }
         return condition();
     }
-
-    static List<string> seen = new List<string>();
 
     static void StartFirstRun(string prefs)
     {
@@ -203,5 +203,65 @@ public class TutorialTests
         Assert.True(Stats.instance.GetDistance() > 75);
         Assert.All(money, m => Assert.True(m.activeInHierarchy));
         Assert.True(GamePlayScene.Current.moneyArrow.activeSelf);
+    }
+
+    /// <summary>How high the notifier stands in the view (1 is the top edge).</summary>
+    static float NotifierHeight()
+    {
+        return Camera.main.WorldToScreenPoint(NotifierController.instance.transform.position).y / Screen.height;
+    }
+
+    [Fact]
+    public void SignedOutTheLeaderboardButtonShowsTheLoadingNoticeThenSlidesANoticeInAndOut()
+    {
+        Play.Boot(Play.NewPrefs());
+        Game.Run("click HighScoresButton");
+        Game.Run("click LeaderboardButton");
+        Assert.Contains("LoadingNotice: Connecting...", Game.Show());
+        Game.Run("wait 0.1");   // the leaderboard's screen came and went
+        Assert.DoesNotContain("LoadingNotice", Game.Show());
+
+        Social.Active = new GooglePlayGames.PlayGamesPlatform();   // signed out
+        Game.Run("click LeaderboardButton");
+        Assert.Contains("LoadingNotice: Connecting...", Game.Show());
+        var heights = new List<float>();
+        for (int i = 0; i < 30; i++)
+        {
+            Game.Run("wait 0.2");
+            heights.Add(NotifierHeight());
+        }
+        Assert.DoesNotContain("LoadingNotice", Game.Show());
+        Assert.Contains("NoticeTitle: Not Authenticated", Game.Show());
+        // Down from above the top edge to 0.85 in a second, held two, and back up in one.
+        Assert.InRange(heights[1], 0.9f, 1.04f);
+        Assert.Equal(0.85f, heights[6], 2);
+        Assert.Equal(0.85f, heights[14], 2);
+        Assert.InRange(heights[17], 0.9f, 1.04f);
+        Assert.Equal(1.05f, heights[25], 2);
+    }
+
+    [Fact]
+    public void QueuedTextNoticesShowBeforeAQueuedAchievementNotice()
+    {
+        Play.Boot(Play.NewPrefs());
+        NotifierController notifier = NotifierController.instance;
+        Sprite icon = Make.Art("AchievementIcon");
+        notifier.notificationBuffer.Enqueue(new Notification("Find every enemy", icon));
+        notifier.stringBuffer.Enqueue("First");
+        notifier.stringBuffer.Enqueue("Second");
+
+        var shown = new List<string>();
+        for (int frame = 0; frame < 800; frame++)
+        {
+            Game.Run("wait 0.02");
+            string now = NotifierHeight() > 1 ? ""
+                : notifier.justText.activeSelf ? notifier.titleText.text
+                : notifier.achivementText.text + (notifier.achivementSprite.sprite == icon ? " with its icon" : "");
+            if (now != "" && (shown.Count == 0 || shown[shown.Count - 1] != now))
+            {
+                shown.Add(now);
+            }
+        }
+        Assert.Equal(new[] { "First", "Second", "Find every enemy with its icon" }, shown);
     }
 }

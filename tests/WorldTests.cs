@@ -44,20 +44,22 @@ public class WorldTests
         return GridAstroids().Where(go => go.name == name + "(Clone)").OrderBy(go => Vector2.Distance(go.transform.position, ship)).First();
     }
 
-    /// <summary>Asteroids from a split (not grid objects), those close to where an asteroid broke or all.</summary>
+    /// <summary>Asteroids from a split (not grid objects): all, or those just split off where an asteroid broke.</summary>
     static List<GameObject> Pieces(Vector2? broke)
     {
         return Engine.SceneObjects.FindAll(go => go.activeInHierarchy && go.name.StartsWith("Astroid_") && Entry(go) == null
-            && (broke == null || Vector2.Distance(go.transform.position, broke.Value) < 1.5f));
+            && (broke == null || Vector2.Distance(go.transform.position, broke.Value) < 0.6f));
     }
 
     /// <summary>Flies up to the target and taps at it (leading it a little) until it breaks; returns where it broke.</summary>
     static Vector2 ShootDown(GameObject target)
     {
         Vector2 where = target.transform.position;
-        for (int shot = 0; shot < 10 && target.activeInHierarchy; shot++)
+        Vector2[] sides = { new Vector2(0, -4), new Vector2(-4, 0), new Vector2(0, 4), new Vector2(4, 0) };
+        for (int shot = 0; shot < 20 && target.activeInHierarchy; shot++)
         {
-            Flight.FlyTo((Vector2)target.transform.position + new Vector2(0, -4), 0.1f);
+            // From each side in turn, in case another asteroid stands in the way.
+            Flight.FlyTo((Vector2)target.transform.position + sides[shot % 4], 0.1f);
             ShipController.instance.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             where = target.transform.position;
             Flight.TapAt(where + target.GetComponent<Rigidbody2D>().velocity * 0.16f);
