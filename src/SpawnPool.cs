@@ -103,14 +103,20 @@ public class SpawnPool : MonoBehaviour {
 		yield return null;
 	}
 	/// <summary>
-	/// Returns the first instance not active in the hierarchy, or null if the name is unknown or
-	/// all are in use; callers must check for null.
+	/// Returns the first instance not active in the hierarchy, at rest, or null if the name is
+	/// unknown or all are in use; callers must check for null.
 	/// </summary>
 	public GameObject Get(string prefabName){
 		if (pool.ContainsKey(prefabName.ToLower())){
 			try{
 				for (int i=0;i<pool[prefabName.ToLower()].Count;i++){
 					if (!pool[prefabName.ToLower()][i].activeInHierarchy){
+						// Handed out at rest, as NewSpawnPool does.
+						Rigidbody2D body = pool[prefabName.ToLower()][i].GetComponent<Rigidbody2D>();
+						if (body != null){
+							body.velocity = Vector2.zero;
+							body.angularVelocity = 0;
+						}
 						return pool[prefabName.ToLower()][i];
 					}
 				}

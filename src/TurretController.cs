@@ -170,10 +170,12 @@ public class TurretController : MonoBehaviour
 	}
 
 	public void Fire(){
-		// Each level 1 to 4 fires its own controller, aimed where GetTurret was last aimed; a level
-		// outside 0..4 fires nothing. At level 0 the everlasting power-up fires the piercing model
-		// shown, its bullets passing through as many targets as the upgrade stage plus one.
-		switch(Stats.instance.multiShotLevel){
+		// Fires the model shown: the double-shot model of the store stage (level 1 to 4, aimed
+		// where GetTurret was last aimed), else level 0. At level 0 the everlasting power-up fires
+		// the piercing model shown, its bullets passing through as many targets as the upgrade
+		// stage plus one.
+		bool doubleShot = powerUpController != null && powerUpController.DoubleShot () && upgradeNumber >= 0 && upgradeNumber <= 3;
+		switch(doubleShot ? upgradeNumber + 1 : 0){
 		case 0:
 			bool everlasting = powerUpController != null && powerUpController.EverlastingBullet ();
 			DefaultTurretController single = everlasting ? GetTurret(aim).GetComponent<DefaultTurretController>() : defaultTurretController;

@@ -105,26 +105,56 @@ public class PlayTests
         Assert.Equal(6, Flight.Active("HullPiece").Count);
     }
 
-    // Bullets and double bullets (name, count) that one shot at each multi-shot level fires: the
-    // default turret and the four upgrade turrets' own patterns.
+    // Bullets and double bullets (name, count) that one shot fires from the model shown: the
+    // default turret, then the double-shot power-up's models of store stages 0 to 3.
     [Theory]
-    [InlineData(0, 1, 0)]
-    [InlineData(1, 2, 0)]
-    [InlineData(2, 2, 1)]
-    [InlineData(3, 2, 2)]
-    [InlineData(4, 0, 4)]
-    public void EachMultiShotLevelFiresItsOwnTurretsBullets(int level, int bullets, int doubleBullets)
+    [InlineData(-1, 1, 0)]
+    [InlineData(0, 2, 0)]
+    [InlineData(1, 2, 1)]
+    [InlineData(2, 2, 2)]
+    [InlineData(3, 0, 4)]
+    public void EachDoubleShotStageFiresTheModelShown(int stage, int bullets, int doubleBullets)
     {
         Flight.StartRun();
-        Stats.instance.multiShotLevel = level;
+        if (stage >= 0)
+        {
+            GameSaveManager.instance.SetUpgradeStage(Upgrades.Doubleshot, stage);
+            GameObject.Find("GameController").GetComponent<PowerUpController>().AddPieceOfJunk(5);
+            Game.Run("wait 0.1");
+        }
 
-        Vector2 target = Flight.Tap(new Vector2(640, 700));
+        // The second tap, the other way, takes the first tap's shots from the pool again.
+        foreach (float y in new[] { 20f, 700f })
+        {
+            Game.Run("wait 5");
+            Vector2 target = Flight.Tap(new Vector2(640, y));
 
-        List<GameObject> fired = Flight.Fired();
-        Assert.Equal(bullets, fired.Count(go => go.name == "Bullet(Clone)"));
-        Assert.Equal(doubleBullets, fired.Count(go => go.name == "DoubleBullet(Clone)"));
-        Vector2 aim = (target - (Vector2)ShipController.instance.transform.position).normalized;
-        Assert.All(fired, go => Assert.True(Vector2.Dot(go.GetComponent<Rigidbody2D>().velocity.normalized, aim) > 0.8f));
+            List<GameObject> fired = Flight.Fired();
+            Assert.Equal(bullets, fired.Count(go => go.name == "Bullet(Clone)"));
+            Assert.Equal(doubleBullets, fired.Count(go => go.name == "DoubleBullet(Clone)"));
+            Vector2 aim = (target - (Vector2)ShipController.instance.transform.position).normalized;
+            Assert.All(fired, go => Assert.True(Vector2.Dot(go.GetComponent<Rigidbody2D>().velocity.normalized, aim) > 0.8f));
+        }
+    }
+    [Fact]
+    public void TheFourthDoubleShotModelLaunchesTheMegaBulletAndTheDefaultTurretFiresAfterTheTimeout()
+    {
+        Flight.StartRun();
+        GameSaveManager.instance.SetUpgradeStage(Upgrades.Doubleshot, 3);
+        GameObject.Find("GameController").GetComponent<PowerUpController>().AddPieceOfJunk(5);
+        Game.Run("wait 0.1");
+        for (int i = 0; i < 12; i++)
+        {
+            Flight.Tap(new Vector2(640, i % 2 == 0 ? 700 : 20));   // up and down: the ship stays near
+            Game.Run("wait 0.2");
+        }
+        Game.Run("wait 2");
+        Assert.NotEmpty(Flight.Active("Mega Bullet(Clone)"));
+
+        Stats.instance.godMode = true;
+        Game.Run("wait 20");
+        Flight.Tap(new Vector2(640, 20));
+        Assert.Equal("Bullet(Clone)", Flight.Fired().Single().name);
     }
 }
 
