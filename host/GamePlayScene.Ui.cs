@@ -452,6 +452,8 @@ public partial class GamePlayScene
         GridController grid = UiFind<GridController>();
         ArmorUpgradeController armor = UiFind<ArmorUpgradeController>();
         SmartCameraController smartCamera = UiFind<SmartCameraController>();
+        TutorialController tutorial = UiFind<TutorialController>();
+        if (tutorial != null) tutorial.menuEvent = uiMenuEvent;
 
         hudScript.gameController = gameController;
         hudScript.player = player != null ? player.transform : null;
@@ -493,6 +495,7 @@ public partial class GamePlayScene
             if (powerUps != null) powerUps.BackToMainMenu();
             if (powerUps != null) powerUps.Restart();
             if (state != null) state.QuitGamePlay();
+            if (state != null) state.ChangeStateToMainMenu();
             if (grid != null) grid.Start();
             if (menus != null) menus.ChangeState(MenuController.MenuState.MainMenu);
             UiRefreshCurrency();

@@ -17,6 +17,7 @@ public class TutorialController : MonoBehaviour {
 
     public GameObject distanceArrow;
     public GameObject moneyArrow;
+    public MenuEvent menuEvent;
 
     void Awake() {
         instance = this;
@@ -172,11 +173,11 @@ public class TutorialController : MonoBehaviour {
                 time -= Time.deltaTime;
                 if (time <= 0 && !PowerUpNotifierContoller.instance.isNotifying()) {
                     GameSaveManager.instance.SetRunTurotial(false);
-                    // Reset returns the state to showClick and hides both arrows before the menu
-                    // changes, so a later run starts cleanly. It does not refill time or clear
-                    // spawned hints.
+                    // Reset returns the state to showClick and hides both arrows; the run then
+                    // ends as the pause menu's Main Menu button ends it. It does not refill time
+                    // or clear spawned hints.
                     Reset();
-                    MenuController.instance.ChangeState(MenuController.MenuState.MainMenu);
+                    menuEvent.OnTriggerResetToMainMenu();
                 }
                 break;
             default:

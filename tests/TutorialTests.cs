@@ -149,11 +149,21 @@ public class TutorialTests
         Push(Vector2.up);
         Assert.True(WaitFor(() => Notice() == Custom(6), 10));
         Stop();
+        // The run ends as the pause menu's Main Menu button ends it.
+        Stats.instance.godMode = false;
+        Stats.instance.DecreasePlayerHealth(30);
+        PowerUpController powerUps = GamePlayScene.Current.gameController.GetComponent<PowerUpController>();
+        powerUps.AddPieceOfJunk(2);
         Assert.True(WaitFor(() => !MenuController.instance.GamePlaying(), 10));
         Assert.Equal(Enumerable.Range(1, 6).Select(Custom), seen);
         Assert.Equal(MenuController.MenuState.MainMenu, MenuController.instance.currentState);
         Assert.True(GamePlayScene.Current.mainMenu.activeInHierarchy);
         Assert.False(GameSaveManager.instance.ShouldRunTutoial());
+        Assert.Equal(GameState.Menu, GameStateController.instance.currentState);
+        Assert.Equal(Stats.instance.GetMaxHealth(), Stats.instance.GetPlayerHealth());
+        Assert.Equal(10, powerUps.GetPowerUpInt());
+        Assert.Equal(0, Stats.instance.GetMoney());
+        Assert.True(Stats.instance.GetTime() < 0.1f);
         Game.Run("quit");
 
         Play.Boot(prefs);
