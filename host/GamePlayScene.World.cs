@@ -124,9 +124,9 @@ public partial class GamePlayScene
         pool.player = player;
         var entries = new List<ObjectToPool>
         {
-            Pool("Astroid_0", 35), Pool("Astroid_1", 30), Pool("Astroid_2", 30), Pool("BorderAstroid", 160),
-            Pool("JunkMoney", 20), Pool("IncreaseHealth", 12),
-            Pool("Kamakazi", 14), Pool("Arbalest", 10), Pool("Turret", 10), Pool("Twin", 10), Pool("Gyre", 10), Pool("FlyTrap", 10),
+            Pool("Astroid_0", 60), Pool("Astroid_1", 60), Pool("Astroid_2", 60), Pool("BorderAstroid", 160),
+            Pool("JunkMoney", 25), Pool("IncreaseHealth", 15),
+            Pool("Kamakazi", 20), Pool("Arbalest", 15), Pool("Turret", 15), Pool("Twin", 15), Pool("Gyre", 15), Pool("FlyTrap", 15),
             Pool("BreathingBoss", 2), Pool("DragonSnake", 2), Pool("Hint", 2),
             Pool("Bullet", 24), Pool("DoubleBullet", 12), Pool("EnemyBullet", 25), Pool("Mega Bullet", 3), Pool("Atomic Bomb", 2),
         };
@@ -135,7 +135,7 @@ public partial class GamePlayScene
             entries.Add(Pool(piece, 10));
         }
         pool.spawnableGameObject = entries.ToArray();
-        pool.particleEffects = new[] { Pool("MoneyPiece", 40) };
+        pool.particleEffects = new[] { Pool("MoneyPiece", 200) };
 
         gameController.AddComponent<NewSpawnPool>();
 
@@ -780,6 +780,7 @@ public partial class GamePlayScene
     {
         GameObject boss = Prefab(name, "RareEnemy");
         Make.Sprite(boss);
+        boss.AddComponent<DistanceDespawner>();   // the pool never culls a RareEnemy
         Sound(boss);
         boss.AddComponent<BossFightStart>().enemy = kind;
         boss.AddComponent<BossFIghtEnd>().enemy = kind;

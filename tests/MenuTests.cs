@@ -19,7 +19,7 @@ public class MenuTests
     }
 
     /// <summary>Runs the commands and returns what the game printed meanwhile.</summary>
-    static string Printed(params string[] commands)
+    public static string Printed(params string[] commands)
     {
         TextWriter before = Console.Out;
         StringWriter printed = new StringWriter();

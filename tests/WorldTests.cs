@@ -185,6 +185,19 @@ public class WorldTests
     }
 
     [Fact]
+    public void ALongFastFlightRunsOutOfNoPool()
+    {
+        UnityEngine.Random.InitState(3);
+        Flight.StartRun();
+        Stats.instance.godMode = true;
+        string[] taps = Enumerable.Repeat("tap 340 360", 40).ToArray();
+        string printed = MenuTests.Printed(taps.Concat(new[] { "wait 30" }).ToArray());
+        Assert.True(Stats.instance.GetSector() > 60);
+        Assert.DoesNotContain("run out", printed);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void AnAsteroidSpawnedOnAnotherIsRemoved()
     {
         Flight.StartRun();
