@@ -62,18 +62,19 @@ public partial class GamePlayScene
         mainCamera.AddComponent<PerlinShake>();
         mainCamera.AddComponent<ShakeCamera>();
 
-        // The screen's edge for the off-screen arrows' raycasts (layer and tag MainCamera); far
-        // behind everything so that it never takes a tap from a button.
+        // The screen's edge for the off-screen arrows' raycasts (layer and tag MainCamera), inside
+        // the run's view (6.5 units high each way); far behind everything so that it never takes a
+        // tap from a button.
         GameObject edge = Make.Object("CameraEdge", mainCamera);
         edge.transform.localPosition = new Vector3(0, 0, 20);
         edge.tag = "MainCamera";
         edge.layer = LayerMask.NameToLayer("MainCamera");
-        Make.Circle(edge, 10f, true);
+        Make.Circle(edge, 5.5f, true);
 
-        // The tutorial's arrows to the sector display and the money counter.
-        distanceArrow = Make.SpriteObject("TutorialDistanceArrow", mainCamera, 0, 7.5f);
+        // The tutorial's arrows under the sector display and the money counter.
+        distanceArrow = Make.SpriteObject("TutorialDistanceArrow", mainCamera, 5, 2.8f);
         distanceArrow.SetActive(false);
-        moneyArrow = Make.SpriteObject("TutorialMoneyArrow", mainCamera, -14, 7.5f);
+        moneyArrow = Make.SpriteObject("TutorialMoneyArrow", mainCamera, -7, 2.8f);
         moneyArrow.SetActive(false);
 
         // Four tiles around the camera that leapfrog as it moves.

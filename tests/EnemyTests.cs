@@ -83,13 +83,13 @@ public class EnemyTests
         Assert.Empty(Active("EnemyBullet(Clone)"));
         Assert.Equal(100, Stats.instance.GetPlayerHealth());
         Assert.Equal(Ship + new Vector2(-way.y, way.x) * 25, (Vector2)arbalest.transform.position);
-        // Off screen: an arrow on the screen's edge (the camera's circle) points at each.
+        // Off screen: an arrow inside the view's edge (the camera's circle) points at each.
         Vector2 camera = Camera.main.transform.position;
         foreach (GameObject enemy in new[] { turret, arbalest })
         {
             Vector2 toward = ((Vector2)enemy.transform.position - camera).normalized;
             Assert.Contains(Active("EnemyArrow(Clone)"), arrow =>
-                Vector2.Distance(arrow.transform.position, camera + toward * 10) < 0.5f && Vector2.Dot(arrow.transform.up, toward) > 0.99f);
+                Vector2.Distance(arrow.transform.position, camera + toward * 5.5f) < 0.5f && Vector2.Dot(arrow.transform.up, toward) > 0.99f);
         }
 
         // Within range the turret fires; a bullet hurts the ship and ends there.

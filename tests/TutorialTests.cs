@@ -182,6 +182,7 @@ public class TutorialTests
 
         // Past 20 the asteroids (with the second notice) still wait while a notice shows.
         Assert.True(WaitFor(() => Notice() == Custom(1), 4));
+        Assert.Contains("TutorialDistanceArrow", Game.Show());
         bool passed20WhileNotifying = false, wasNotifying = true;
         while (Notice() != Custom(2))
         {
@@ -212,7 +213,7 @@ public class TutorialTests
         Assert.True(WaitFor(() => Notice() == Custom(5), 4));
         Assert.True(Stats.instance.GetDistance() > 75);
         Assert.All(money, m => Assert.True(m.activeInHierarchy));
-        Assert.True(GamePlayScene.Current.moneyArrow.activeSelf);
+        Assert.Contains("TutorialMoneyArrow", Game.Show());
     }
 
     /// <summary>How high the notifier stands in the view (1 is the top edge).</summary>
