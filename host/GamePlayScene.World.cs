@@ -369,9 +369,22 @@ public partial class GamePlayScene
         skins.currentSprite = hull;
         skins.regular = Make.Art("Player");
         skins.starWars = Make.Art("PlayerStarWars");
-        skins.currentBarrels = new[] { turret.defaultTurretController.mainBarrel.GetComponent<SpriteRenderer>() };
-        skins.regularTurretBarrels = new[] { Make.Art("Barrel") };
-        skins.starWarsTurretBarrels = new[] { Make.Art("BarrelStarWars") };
+        // Every turret model's barrel, each paired with its sprite in both skins.
+        GameObject[] barrels =
+        {
+            turret.defaultTurretController.mainBarrel, upOne.mainBarrel, upTwo.mainBarrel, upThree.mainBarrel, upFour.mainBarrel,
+            turret.upgradeOneControllerP.mainBarrel, turret.upgradeTwoControllerP.mainBarrel,
+            turret.upgradeThreeControllerP.mainBarrel, turret.upgradeFourControllerP.mainBarrel,
+        };
+        skins.currentBarrels = new SpriteRenderer[barrels.Length];
+        skins.regularTurretBarrels = new Sprite[barrels.Length];
+        skins.starWarsTurretBarrels = new Sprite[barrels.Length];
+        for (int i = 0; i < barrels.Length; i++)
+        {
+            skins.currentBarrels[i] = barrels[i].GetComponent<SpriteRenderer>();
+            skins.regularTurretBarrels[i] = Make.Art("Barrel");
+            skins.starWarsTurretBarrels[i] = Make.Art("BarrelStarWars");
+        }
         skins.currentVerticalChains = chains.ToArray();
         skins.currentHorizontalChains = new[] { connector.GetComponent<SpriteRenderer>() };
         skins.regularVertialChain = Make.Art("WreckingChain");

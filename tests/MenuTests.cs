@@ -212,6 +212,10 @@ public class MenuTests
         Game.Run("wait 0.1");
         Assert.Equal("PlayerStarWars", hull.sprite.name);
         Assert.Equal("WreckingChainStarWars", Engine.SceneObjects.First(go => go.name == "WreckingChain").GetComponent<SpriteRenderer>().sprite.name);
+        // Each turret model's barrel: the default one, the four double-shot and four piercing ones.
+        var barrels = Engine.SceneObjects.FindAll(go => go.name == "Barrel");
+        Assert.Equal(9, barrels.Count);
+        Assert.All(barrels, barrel => Assert.Equal("BarrelStarWars", barrel.GetComponent<SpriteRenderer>().sprite.name));
         GameSaveManager.instance.SetSkinIndex(0);
         Game.Run("wait 0.1");
         Assert.Equal("Player", hull.sprite.name);
