@@ -1,6 +1,7 @@
 // Stand-in of the Unity engine's social API (UnityEngine.Social, UnityEngine.SocialPlatforms) and of
 // the Google Play Games plug-in (GooglePlayGames.PlayGamesPlatform): sign-in succeeds on this
-// machine, scores and achievement steps are kept in memory and printed when their UI is asked for.
+// machine unless GAME_SIGNED_OUT=1, scores and achievement steps are kept in memory and printed
+// when their UI is asked for.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -41,15 +42,18 @@ namespace UnityEngine.SocialPlatforms
     {
     }
 
-    /// <summary>The player on this machine: signing in always succeeds.</summary>
+    /// <summary>
+    /// The player on this machine: signing in succeeds, unless the environment variable
+    /// GAME_SIGNED_OUT is 1 (as on a device without the sign-in service).
+    /// </summary>
     internal sealed class LocalUser : ILocalUser
     {
         internal bool authenticated;
 
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = true;
-            callback?.Invoke(true);
+            authenticated = Environment.GetEnvironmentVariable("GAME_SIGNED_OUT") != "1";
+            callback?.Invoke(authenticated);
         }
     }
 }
