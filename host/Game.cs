@@ -103,7 +103,19 @@ public static class Game
         return name + " set to " + value.ToString(CultureInfo.InvariantCulture);
     }
 
-    /// <summary>What the main camera sees: the active texts, then the other visible sprites.</summary>
+    /// <summary>Whether a point is inside the main camera's view.</summary>
+    static bool InView(Vector3 point)
+    {
+        Camera camera = Camera.main;
+        if (camera == null)
+        {
+            return false;
+        }
+        Vector3 screen = camera.WorldToScreenPoint(point);
+        return screen.x >= 0 && screen.x <= Screen.width && screen.y >= 0 && screen.y <= Screen.height;
+    }
+
+    /// <summary>What the main camera sees: the active texts in its view, then the other visible sprites.</summary>
     public static string Show()
     {
         StringBuilder shown = new StringBuilder();
@@ -119,11 +131,11 @@ public static class Game
             TextMesh mesh = go.GetComponent<TextMesh>();
             Text text = go.GetComponent<Text>();
             SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
-            if (mesh != null && mesh.enabled && mesh.text != "" && mesh.color.a > 0 && mesh.material.color.a > 0)
+            if (mesh != null && mesh.isVisible && mesh.text != "" && mesh.color.a > 0 && mesh.material.color.a > 0)
             {
                 shown.AppendLine(go.name + ": " + mesh.text);
             }
-            else if (text != null && text.enabled && text.text != "")
+            else if (text != null && text.enabled && text.text != "" && InView(go.transform.position))
             {
                 shown.AppendLine(go.name + ": " + text.text);
             }

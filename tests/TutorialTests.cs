@@ -236,13 +236,16 @@ public class TutorialTests
         Game.Run("click LeaderboardButton");
         Assert.Contains("LoadingNotice: Connecting...", Game.Show());
         var heights = new List<float>();
+        var shown = new List<string>();
         for (int i = 0; i < 30; i++)
         {
             Game.Run("wait 0.2");
             heights.Add(NotifierHeight());
+            shown.Add(Game.Show());
         }
-        Assert.DoesNotContain("LoadingNotice", Game.Show());
-        Assert.Contains("NoticeTitle: Not Authenticated", Game.Show());
+        Assert.DoesNotContain("LoadingNotice", shown[29]);
+        Assert.Contains("NoticeTitle: Not Authenticated", shown[6]);
+        Assert.DoesNotContain("NoticeTitle", shown[29]);   // slid up out of the view
         // Down from above the top edge to 0.85 in a second, held two, and back up in one.
         Assert.InRange(heights[1], 0.9f, 1.04f);
         Assert.Equal(0.85f, heights[6], 2);
