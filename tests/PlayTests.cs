@@ -115,6 +115,7 @@ public class PlayTests
     [InlineData(3, 0, 4)]
     public void EachDoubleShotStageFiresTheModelShown(int stage, int bullets, int doubleBullets)
     {
+        UnityEngine.Random.InitState(1);
         Flight.StartRun();
         if (stage >= 0)
         {
@@ -134,11 +135,13 @@ public class PlayTests
             Assert.Equal(doubleBullets, fired.Count(go => go.name == "DoubleBullet(Clone)"));
             Vector2 aim = (target - (Vector2)ShipController.instance.transform.position).normalized;
             Assert.All(fired, go => Assert.True(Vector2.Dot(go.GetComponent<Rigidbody2D>().velocity.normalized, aim) > 0.8f));
+            ShipController.instance.GetComponent<Rigidbody2D>().velocity = Vector2.zero;   // no pickup on the way
         }
     }
     [Fact]
     public void TheFourthDoubleShotModelLaunchesTheMegaBulletAndTheDefaultTurretFiresAfterTheTimeout()
     {
+        UnityEngine.Random.InitState(1);
         Flight.StartRun();
         GameSaveManager.instance.SetUpgradeStage(Upgrades.Doubleshot, 3);
         GameObject.Find("GameController").GetComponent<PowerUpController>().AddPieceOfJunk(5);
