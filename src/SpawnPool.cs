@@ -111,12 +111,7 @@ public class SpawnPool : MonoBehaviour {
 			try{
 				for (int i=0;i<pool[prefabName.ToLower()].Count;i++){
 					if (!pool[prefabName.ToLower()][i].activeInHierarchy){
-						// Handed out at rest, as NewSpawnPool does.
-						Rigidbody2D body = pool[prefabName.ToLower()][i].GetComponent<Rigidbody2D>();
-						if (body != null){
-							body.velocity = Vector2.zero;
-							body.angularVelocity = 0;
-						}
+						NewSpawnPool.AtRest(pool[prefabName.ToLower()][i]);
 						return pool[prefabName.ToLower()][i];
 					}
 				}

@@ -31,7 +31,6 @@ public class TurretController : MonoBehaviour
 	/// stage 0..3 to the second through fifth controller.
 	/// </summary>
 	int upgradeNumber;
-	Vector3 aim;
 
 	// Use this for initialization
 	void Start ()
@@ -170,32 +169,27 @@ public class TurretController : MonoBehaviour
 	}
 
 	public void Fire(){
-		// Fires the model shown: the double-shot model of the store stage (level 1 to 4, aimed
-		// where GetTurret was last aimed), else level 0. At level 0 the everlasting power-up fires
-		// the piercing model shown, its bullets passing through as many targets as the upgrade
-		// stage plus one.
+		// Fires the model shown, aimed where GetTurret last aimed it: the double-shot model of the
+		// store stage (level 1 to 4), else level 0. At level 0 the everlasting power-up fires the
+		// piercing model shown, its bullets passing through as many targets as the upgrade stage
+		// plus one.
 		bool doubleShot = powerUpController != null && powerUpController.DoubleShot () && upgradeNumber >= 0 && upgradeNumber <= 3;
 		switch(doubleShot ? upgradeNumber + 1 : 0){
 		case 0:
 			bool everlasting = powerUpController != null && powerUpController.EverlastingBullet ();
-			DefaultTurretController single = everlasting ? GetTurret(aim).GetComponent<DefaultTurretController>() : defaultTurretController;
-			single.GetTurret(aim);
+			DefaultTurretController single = everlasting ? GetTurret().GetComponent<DefaultTurretController>() : defaultTurretController;
 			single.Fire(everlasting ? upgradeNumber + 1 : 0);
 			break;
 		case 1:
-			upgradeOneController.GetTurret(aim);
 			upgradeOneController.Fire();
 			break;
 		case 2:
-			upgradeTwoController.GetTurret(aim);
 			upgradeTwoController.Fire();
 			break;
 		case 3:
-			upgradeThreeController.GetTurret(aim);
 			upgradeThreeController.Fire();
 			break;
 		case 4:
-			upgradeFourController.GetTurret(aim);
 			upgradeFourController.Fire();
 			break;
 		}
@@ -206,7 +200,6 @@ public class TurretController : MonoBehaviour
 	/// controllers uses the direction last passed here.
 	/// </summary>
 	public GameObject GetTurret(Vector3 direction){
-		aim = direction;
 		if (powerUpController != null && powerUpController.DoubleShot ()) {
 			// Stage -1 and unknown stages fall back to the default controller.
 			switch (upgradeNumber) {
