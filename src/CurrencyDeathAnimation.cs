@@ -41,7 +41,14 @@ public class CurrencyDeathAnimation : MonoBehaviour {
     void OnEnable()
     {
         runOnce = true;
+        // Coins still in flight from an earlier showing go, with their speeds and times.
+        foreach (Transform piece in Pices)
+        {
+            Destroy(piece.gameObject);
+        }
         Pices = new List<Transform>();
+        Speed = new List<float>();
+        time = new List<float>();
         currencyText = currency.GetComponent<TextMesh>();
         hudCrrencyText = hudCurrency.GetComponent<TextMesh>();
 

@@ -57,6 +57,8 @@ public class DamgeController : MonoBehaviour
 		if (trigger.tag == "Player") {
 			inTrigger = true;
 			currentTriggerEntered = trigger;
+			// A chain still waiting from an earlier stay ends, so one chain ticks at a time.
+			StopAllCoroutines();
 			StartCoroutine(ApplyPlayerDamage());
 
 		}

@@ -76,8 +76,7 @@ public class ExplosionParticleEffect : MonoBehaviour
 			centerLight [i].transform.localPosition = oldCenterLightPositions [i];
 			centerLight [i].transform.localRotation = oldCenterLightRotations [i];
 			centerLight [i].transform.localScale = oldCenterLightScales [i];
-			// Center lights may lack a Renderer here, but FadeAway indexes them without this
-			// check.
+			// Center lights may lack a Renderer, here and in FadeAway.
 			if (centerLightRenderers [i] != null) {
 				centerLightRenderers [i].material.color = new Color (centerLightRenderers [i].material.color.r, centerLightRenderers [i].material.color.g, centerLightRenderers [i].material.color.b, fadeValue);
 			}
@@ -148,7 +147,9 @@ public class ExplosionParticleEffect : MonoBehaviour
 			paricleRenderers [i].material.color = new Color (paricleRenderers [i].material.color.r, paricleRenderers [i].material.color.g, paricleRenderers [i].material.color.b, fadeValue);
 		}
 		for (int i=0; i < centerLight.Length; i++) {
-			centerLightRenderers [i].material.color = new Color (centerLightRenderers [i].material.color.r, centerLightRenderers [i].material.color.g, centerLightRenderers [i].material.color.b, fadeValue);
+			if (centerLightRenderers [i] != null) {
+				centerLightRenderers [i].material.color = new Color (centerLightRenderers [i].material.color.r, centerLightRenderers [i].material.color.g, centerLightRenderers [i].material.color.b, fadeValue);
+			}
 		}
 
 		if (fadeValue <= 0) {

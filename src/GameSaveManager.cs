@@ -278,6 +278,10 @@ public class GameSaveManager : MonoBehaviour
                 savedGame.submitedScoreSucess = true;
                 Save();
             }
+            else
+            {
+                ReportHighScoreFailure();
+            }
         });
         print("SUBMIT SCORE EXIT");
     }

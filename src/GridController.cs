@@ -198,11 +198,13 @@ public class GridController : MonoBehaviour {
         {
             
 
+            // An object that never reached a box has nothing to be removed from.
             if(ObjectsToRemove[0].gridBox==null)
             {
                 print("GridBox is null");
+                ObjectsToRemove.RemoveAt(0);
+                return;
             }
-            // If gridBox is null the line below still dereferences it after the message.
             GridPosition gridPosition = ObjectsToRemove[0].gridBox.GetGridPosition();
 
 

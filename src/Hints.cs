@@ -47,7 +47,7 @@ public class Hints : MonoBehaviour
 
         if (mouseclick.IsMouseDown())
         {
-            // Only the saved setting changes; the on/off visuals update on the next enable.
+            // The saved setting changes, then the check mark or on/off objects show it.
             isChecked = !isChecked;
 
             if (isChecked)
@@ -60,6 +60,7 @@ public class Hints : MonoBehaviour
                 GameSaveManager.instance.SetHints(false);
                 print("Hints: OFF");
             }
+            OnEnable();
         }
 
 

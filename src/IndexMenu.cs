@@ -14,12 +14,12 @@ public class IndexMenu : MonoBehaviour
     {
 
         disableAll();
-        // index restarts at 0 even if currentItem points to another page.
-        index = 0;
         if(currentItem == null)
         { 
             currentItem = IndexItem[0];
         }
+        // Paging goes on from the page shown.
+        index = System.Array.IndexOf(IndexItem, currentItem);
 
         currentItem.SetActive(true);
     }
@@ -43,6 +43,7 @@ public class IndexMenu : MonoBehaviour
     public void pageToGameObject(GameObject pageGameObject)
     {
         currentItem = pageGameObject;
+        index = System.Array.IndexOf(IndexItem, pageGameObject);
         for (int i = 0; i < IndexItem.Length; i++)
         {
             IndexItem[i].SetActive(false);

@@ -36,6 +36,7 @@ public class MegaBullet : MonoBehaviour {
 		spriteRenderer.sprite = rego;
 		exploding = false;
 		start = false;
+		currentTime = 0;
 		this.gameObject.transform.localScale = new Vector3(0.135f, 0.135f, 1);
 		
 		if (GetComponent<Rigidbody2D>() == null){

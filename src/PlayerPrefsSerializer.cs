@@ -40,6 +40,7 @@ public class PlayerPrefsSerializer  {
     public static T ToObject<T>(byte[] saveState)
     {
         MemoryStream memoryStream = new MemoryStream(saveState);
+        formatter.Binder = new PlayerPrefsBinder(typeof(T));
         T deserializedObject = (T)formatter.Deserialize(memoryStream);
         return deserializedObject;
     }
@@ -52,7 +53,10 @@ public class PlayerPrefsSerializer  {
         }
         if (!PlayerPrefs.HasKey(prefKey))
 		{
-            DebugIt.instance.Print("Player Prefs does not have key!");
+            if (DebugIt.instance != null)
+            {
+                DebugIt.instance.Print("Player Prefs does not have key!");
+            }
 			return (T)System.Activator.CreateInstance(typeof(T));
 		}
 		string serializedObject = PlayerPrefs.GetString(prefKey);
@@ -61,12 +65,19 @@ public class PlayerPrefsSerializer  {
 
         try
         {
-            DebugIt.instance.Print("Should Work!");
+            if (DebugIt.instance != null)
+            {
+                DebugIt.instance.Print("Should Work!");
+            }
+            formatter.Binder = new PlayerPrefsBinder(typeof(T));
             loadedObject = (T)formatter.Deserialize(memoryStream);
 		}
         catch(Exception e)
         {
-			DebugIt.instance.Print("Error: " + e.ToString());
+			if (DebugIt.instance != null)
+			{
+				DebugIt.instance.Print("Error: " + e.ToString());
+			}
             return (T)System.Activator.CreateInstance(typeof (T));
         }
         return loadedObject;

@@ -248,7 +248,10 @@ public class PowerUpController : MonoBehaviour
             // old one.
             if (!junkStack.Contains(pieceOfJunk))
             {
-                RemoveJunk();
+                while (junkStack.Count > 0)
+                {
+                    RemoveJunk();
+                }
 
                 junkStack.Clear();
                 junkStack.Push(pieceOfJunk);
@@ -350,6 +353,7 @@ public class PowerUpController : MonoBehaviour
                 junkRadar = false;
                 moneyMag = false;
                 healthMag = false;
+                lightWeight = false;
             }
         }
 
@@ -474,8 +478,12 @@ public class PowerUpController : MonoBehaviour
             else
             {
                 // Runs every unpaused frame once time is up; RemoveJunk is a no-op when the stack
-                // is empty.
+                // is empty. A layer popped here gives the piece under it a new timer.
                 RemoveJunk();
+                if (junkStack.Count > 0)
+                {
+                    powerUpTime = powerUpTimer;
+                }
             }
         }
     }
@@ -603,7 +611,10 @@ public class PowerUpController : MonoBehaviour
             // piece.
             if (!junkStack.Contains(pieceOfJunk))
             {
-                RemoveJunk();
+                while (junkStack.Count > 0)
+                {
+                    RemoveJunk();
+                }
 
                 junkStack.Clear();
                 junkStack.Push(pieceOfJunk);

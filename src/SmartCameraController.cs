@@ -27,6 +27,7 @@ public class SmartCameraController : MonoBehaviour {
         if (ShipController.instance == null)
             return;
         Move();
+        Zoom();
     }
 
     private void Move() {

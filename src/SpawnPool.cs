@@ -54,9 +54,7 @@ public class SpawnPool : MonoBehaviour {
 					spawnCounter++;
 				}
 			}
-			// Elapsed.Milliseconds is only the millisecond component, so a gap of a second or more
-			// can read under 10.
-			if (stopwatch.Elapsed.Milliseconds >= 10){
+			if (stopwatch.ElapsedMilliseconds >= 10){
 				stopwatch.Stop();
 				stopwatch.Reset();
 				// Yields a frame once about 10 ms of instantiating has built up, spreading the
@@ -81,7 +79,7 @@ public class SpawnPool : MonoBehaviour {
 					particleCounter++;
 				}
 			}
-			if (stopwatch.Elapsed.Milliseconds >= 10){
+			if (stopwatch.ElapsedMilliseconds >= 10){
 				stopwatch.Stop();
 				stopwatch.Reset();
 				yield return null;

@@ -42,9 +42,13 @@ public class SpawnableGameObject {
 		onEnableScript = this.gameObject.GetComponent<OnEnableScript>();
 	}
 	public void MakeAwake(){
-		// May get null when the pool has no idle instance; the calls below then fail.
+		// Gets null when the pool has no idle instance; the object then stays asleep until the
+		// next wake.
 		if (gameObject == null){
 			gameObject = SpawnPool.instance.Get(prefabName);
+			if (gameObject == null){
+				return;
+			}
 		}
 		if (onEnableScript ==null){
 			onEnableScript = gameObject.GetComponent<OnEnableScript>();

@@ -160,10 +160,10 @@ public class TurretController : MonoBehaviour
 			upgradeOneTurret.SetActive (false);
 			upgradeTwoTurret.SetActive (false);
 			upgradeThreeTurret.SetActive (false);
-			upgradeTurret.SetActive (false);
-			upgradeOneTurret.SetActive (false);
-			upgradeTwoTurret.SetActive (false);
-			upgradeThreeTurret.SetActive (false);
+			upgradeTurretP.SetActive (false);
+			upgradeOneTurretP.SetActive (false);
+			upgradeTwoTurretP.SetActive (false);
+			upgradeThreeTurretP.SetActive (false);
 			upgradeNumber = -1;
 		}
 	}

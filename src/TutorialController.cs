@@ -173,9 +173,9 @@ public class TutorialController : MonoBehaviour {
                 time -= Time.deltaTime;
                 if (time <= 0 && !PowerUpNotifierContoller.instance.isNotifying()) {
                     GameSaveManager.instance.SetRunTurotial(false);
-                    // Reset returns the state to showClick and hides both arrows; the run then
-                    // ends as the pause menu's Main Menu button ends it. It does not refill time
-                    // or clear spawned hints.
+                    // Reset returns the state to showClick, refills time, forgets the spawned
+                    // hints and hides both arrows; the run then ends as the pause menu's Main Menu
+                    // button ends it.
                     Reset();
                     menuEvent.OnTriggerResetToMainMenu();
                 }
@@ -188,6 +188,8 @@ public class TutorialController : MonoBehaviour {
 
     public void Reset() {
         state = State.showClick;
+        time = 1;
+        spawndHints.Clear();
         distanceArrow.SetActive(false);
         moneyArrow.SetActive(false);
     }

@@ -338,8 +338,8 @@ public class TwinAI : MonoBehaviour {
 
 		// The distances from the right and left points to the player choose which side leads. The
 		// nearer side becomes the front in Turn and AttackMode.
-		rightDistance = Vector3.Distance (rightPosition, player.transform.position);
-		leftDistance = Vector3.Distance (leftPosition, player.transform.position);
+		rightDistance = Vector3.Distance (rightPosition, playerPosition);
+		leftDistance = Vector3.Distance (leftPosition, playerPosition);
 	}
 
 	void SplitMode() {

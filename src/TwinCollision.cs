@@ -76,7 +76,8 @@ public class TwinCollision : MonoBehaviour {
 					uncommonIntersection = false;
 				}
 			}
-			else {
+			// Other colliders (a bullet, the player) leave the flag alone while twins still overlap.
+			else if (collisions.Count < 1) {
 				uncommonIntersection = false;
 			}
 		}
