@@ -1,4 +1,6 @@
+using System;
 using System.Reflection;
+using System.Runtime.Serialization;
 using UnityEngine;
 using Xunit;
 
@@ -49,5 +51,32 @@ public class BootTests
         Play.Boot(prefs);
         Assert.Equal(0, GameSaveManager.instance.GetCurrency());
         Assert.Equal(0, GameSaveManager.instance.GetHighScore());
+    }
+
+    /// <summary>Another program's save: it notes whether the formatter made it.</summary>
+    [Serializable]
+    public class OtherSave : IDeserializationCallback
+    {
+        public static bool made;
+
+        public void OnDeserialization(object sender)
+        {
+            made = true;
+        }
+    }
+
+    [Fact]
+    public void ASaveHoldingAnotherTypeIsNotMadeAndAFreshOneLoads()
+    {
+        string prefs = Play.NewPrefs();
+        Play.Boot(prefs);
+        GameSaveManager.instance.AddCurrency(30);
+        PlayerPrefsSerializer.Save("savedGame1", new OtherSave());
+        Game.Run("quit");
+
+        OtherSave.made = false;
+        Play.Boot(prefs);
+        Assert.False(OtherSave.made);
+        Assert.Equal(0, GameSaveManager.instance.GetCurrency());
     }
 }

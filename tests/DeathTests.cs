@@ -126,6 +126,11 @@ public class DeathTests
         Assert.Equal(Line(paused, "TimeCounter"), Line(later, "TimeCounter"));
         Assert.True(PauseController.instance.IsPaused());
         Assert.True(MusicVolume() < playing);
+        Assert.Contains("PauseHintsOn: Hints on", later);
+        Game.Run("click PauseHintsButton");
+        Game.Run("wait 0.1");
+        Assert.Contains("PauseHintsOff: Hints off", Game.Run("show"));
+        Assert.False(GameSaveManager.instance.GetHints());
 
         Game.Run("key p");
         Game.Run("wait 1.5");
@@ -207,5 +212,23 @@ public class DeathTests
 
         Play.Boot(prefs);
         Assert.Equal(22, GameSaveManager.instance.GetCurrency());
+    }
+
+    [Fact]
+    public void TheDeathScreenShownAgainWhileCoinsFlyCountsAfreshWithoutTheOldCoins()
+    {
+        StartRun();
+        Stats.instance.AddMoney(60);
+        Stats.instance.DecreasePlayerHealth(1000);
+        for (int frame = 0; frame < 200 && Shown("Coin(Clone)") == 0; frame++)
+        {
+            Game.Run("wait 0.02");
+        }
+        GameObject screen = Play.Find("DeathScreen");
+        screen.SetActive(false);
+        screen.SetActive(true);
+        Game.Run("wait 6");
+        Assert.Equal(0, Shown("Coin(Clone)"));
+        Assert.Equal(60, GameSaveManager.instance.GetCurrency());
     }
 }

@@ -150,6 +150,38 @@ public class EnemyTests
     }
 
     [Fact]
+    public void ABeamBurnsOnceAnIntervalAfterTheShipLeavesAndComesBackAndATwinGivingWayKeepsDoingSo()
+    {
+        StartRun();
+        Stats.instance.godMode = true;
+        TwinAI ai = Place("Twin", new Vector2(0, 10)).GetComponent<TwinAI>();
+        Assert.True(WaitFor(() => ai.twinBeam.activeSelf, 3));
+        Transform ship = ShipController.instance.transform;
+
+        // In for 0.1 s, out for 0.1 s, in for 0.9 s: burns on each entry and 0.5 s after the last.
+        string printed = "";
+        for (int frame = 0; frame < 55; frame++)
+        {
+            ship.position = ai.twinBeam.transform.position + (frame / 5 == 1 ? new Vector3(4, 0, 0) : Vector3.zero);
+            ship.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+            printed += MenuTests.Printed("wait 0.02");
+        }
+        Assert.Equal(3, printed.Split("applying damage over time").Length - 1);
+
+        // Another twin's head on the beam, that twin nearer the ship: this one gives way, also
+        // when the ship then crosses its beam.
+        ship.position = ai.twinBeam.transform.position + new Vector3(0, -5, 0);
+        Game.Run("wait 0.1");
+        Vector2 toward = ((Vector2)ship.position - (Vector2)ai.twinBeam.transform.position).normalized;
+        Place("Twin", (Vector2)ai.twinBeam.transform.position + toward * 0.6f - Ship);
+        Game.Run("wait 0.02");
+        Assert.True(ai.beamCollision.uncommonIntersection);
+        ship.position = ai.twinBeam.transform.position;
+        Game.Run("wait 0.02");
+        Assert.True(ai.beamCollision.uncommonIntersection);
+    }
+
+    [Fact]
     public void StealthShrinksEachEnemysRangeByTheUpgradeStageAndGivesItBack()
     {
         StartRun();

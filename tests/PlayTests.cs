@@ -79,6 +79,18 @@ public class PlayTests
         Assert.InRange(camera.x, tiles.Min(t => t.x), tiles.Max(t => t.x));
         Assert.InRange(camera.y, tiles.Min(t => t.y), tiles.Max(t => t.y));
         Assert.Contains("BackgroundTile", Game.Show());
+
+        // A target 20 units off: the view widens to hold it and the ship, and narrows once it goes.
+        Camera view = Camera.main;
+        Assert.Equal(6.5f, view.orthographicSize, 2);
+        Transform target = new GameObject("Target").transform;
+        target.position = ship.position + new Vector3(20, 0, 0);
+        SmartCameraController.instance.m_Targets.Add(target);
+        Game.Run("wait 2");
+        Assert.Equal(10 / view.aspect + 4, view.orthographicSize, 1);
+        target.gameObject.SetActive(false);
+        Game.Run("wait 2");
+        Assert.Equal(6.5f, view.orthographicSize, 1);
     }
 
     [Fact]
@@ -158,6 +170,24 @@ public class PlayTests
         Game.Run("wait 20");
         Flight.Tap(new Vector2(640, 20));
         Assert.Equal("Bullet(Clone)", Flight.Fired().Single().name);
+    }
+
+    [Fact]
+    public void AMegaBulletFiredAgainCountsItsWholeTimeBeforeItBlows()
+    {
+        Flight.StartRun();
+        GameObject prefab = GamePlayScene.Current.prefabs["Mega Bullet"];
+        GameObject mega = NewSpawnPool.instance.getGameObject(prefab);
+        mega.GetComponent<MegaBullet>().CountDown();
+        Game.Run("wait 3");
+        Assert.False(mega.activeInHierarchy);
+
+        Assert.Same(mega, NewSpawnPool.instance.getGameObject(prefab));
+        mega.GetComponent<MegaBullet>().CountDown();
+        Game.Run("wait 0.9");
+        Assert.Equal("MegaBullet", mega.GetComponent<SpriteRenderer>().sprite.name);
+        Game.Run("wait 0.2");
+        Assert.Equal("MegaBulletBlast", mega.GetComponent<SpriteRenderer>().sprite.name);
     }
 }
 

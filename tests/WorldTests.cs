@@ -249,6 +249,49 @@ public class WorldTests
     }
 
     [Fact]
+    public void ACellWakingWhileItsPoolIsUsedUpKeepsItsObjectAsleepUntilALaterWake()
+    {
+        Flight.StartRun();
+        SpawnableGameObject entry = Entry(Nearest("Astroid_0"));
+        Flight.FlyTo(new Vector2(0, 60));
+        Assert.Null(Instance(entry));
+
+        // Flying back, every Astroid_0 that the pool has free is taken before the cells wake.
+        List<GameObject> taken = new List<GameObject>();
+        Transform ship = ShipController.instance.transform;
+        for (int step = 0; step < 40; step++)
+        {
+            for (GameObject go = SpawnPool.instance.Get("Astroid_0"); go != null; go = SpawnPool.instance.Get("Astroid_0"))
+            {
+                go.GetComponent<Collider2D>().enabled = false;
+                go.transform.position = new Vector3(40, 30, 0);   // within the pool's reach of both places
+                go.SetActive(true);
+                taken.Add(go);
+            }
+            ship.position = Vector2.MoveTowards(ship.position, Vector2.zero, 5f);
+            Game.Run("wait 0.1");
+        }
+        Assert.Null(Instance(entry));
+        Assert.Empty(Engine.Errors);
+        taken.ForEach(go => go.SetActive(false));
+        Flight.FlyTo(new Vector2(0, 60));
+        Flight.FlyTo(Vector2.zero);
+        Assert.True(Instance(entry) != null && Instance(entry).activeInHierarchy);
+    }
+
+    [Fact]
+    public void AnObjectLeavingTheGridBeforeItReachedABoxHoldsUpNoOtherRemoval()
+    {
+        Flight.StartRun();
+        SpawnableGameObject entry = Entry(Nearest("Astroid_0"));
+        GridController.instance.RemoveFromGrid(new SpawnableGameObject(Vector2.zero, Quaternion.identity, "Astroid_0"));
+        Instance(entry).GetComponent<ObjectTracker>().DestroyObject();
+        Game.Run("wait 0.1");
+        Assert.False(entry.gridBox.HasGameObjectKey(entry.key));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void HealthCountsOneBlastOnceAndAShotFiredAgainAsANewBlast()
     {
         Engine.Reset();
