@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 and 2: boot to the main menu; progress and settings survive a restart.
+// Boot to the main menu; progress and settings survive a restart.
 public class BootTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 10, 11 and 12: damage and death with the death screen and banking, retry or back to the
+// Damage and death with the death screen and banking, retry or back to the
 // main menu, pause; and the rules they rest on.
 public class DeathTests
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 9 (enemies) and the first half of job 16 (enemies found): enemies are taken from the pool
+// Enemies, and enemies found for the index: enemies are taken from the pool
 // as the game does and put near the ship during a run.
 public class EnemyTests
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 13 to 17 and 20: options, store, high scores and leaderboards, the enemy index,
+// Options, store, high scores and leaderboards, the enemy index,
 // achievements and skins, through the main menu's screens; and the store and index rules.
 public class MenuTests
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 22: NoiseTest fills its texture with Perlin noise.
+// NoiseTest fills its texture with Perlin noise.
 public class NoiseTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 6, 7 and 8: money pays amount × sector, power-ups apply and time out, utilities are used
+// Money pays amount × sector, power-ups apply and time out, utilities are used
 // from the HUD's slot; then the power-up and utility rules.
 public class PickupTests
 {

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 3: a run started from the main menu; taps aim, fire and push the ship; the HUD follows.
+// A run started from the main menu; taps aim, fire and push the ship; the HUD follows.
 public class PlayTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// Job 21: QuickSort (both modes) and InsertionSort order Nodes by distance.
+// QuickSort (both modes) and InsertionSort order Nodes by distance.
 public class SortingTests
 {
     static List<Node> Nodes(params float[] distances)

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 18: a new save's first run walks the tutorial to the main menu; job 19: text and achievement
+// A new save's first run walks the tutorial to the main menu; text and achievement
 // notices slide in and out, and the loading notice. The world around the ship is random, so the
 // walks shoot until their targets are down and read only the tutorial's own notices.
 public class TutorialTests

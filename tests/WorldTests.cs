@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 4 and 5: the grid wakes the cells around the ship and puts those behind it to sleep; sectors,
+// The grid wakes the cells around the ship and puts those behind it to sleep; sectors,
 // walls, showers and bosses on the way out; bullets break asteroids, which split, score and stay
 // gone; and the rules under them.
 public class WorldTests
