@@ -58,8 +58,6 @@ public class ArbalestAI : MonoBehaviour {
 			GetRange ();
 			UpdateWorldPositions ();
 
-			Vector2 newVelocity = Vector2.zero;
-
 			if (targetDistance < shipRange) {
 				direction = ShipController.instance.shipPosition - frontOfShip.transform.position;
 				direction.Normalize ();

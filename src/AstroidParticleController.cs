@@ -81,7 +81,7 @@ public class AstroidParticleController : MonoBehaviour
 	{
 		// The HUD's volumePercent is stored but not used to set the volume below.
 		volumePercent = SFXHUDController.instance.volumePercent;
-		realVolumePercent = NewGameSaveManager.instance.sfxVolume / 1.0f;
+		realVolumePercent = NewGameSaveManager.instance.sfxVolume;
 		mute = NewGameSaveManager.instance.muted;
 
 		// Example: a base volume of 0.8 with a saved SFX volume of 0.5 gives 0.4.

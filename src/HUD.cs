@@ -94,7 +94,7 @@ public class HUD : MonoBehaviour
 
         // Scale is the aspect ratio relative to 16:9, times scaleModifier. On 16:10 (1.6) this
         // gives 0.9 * scaleModifier, and the HUD scale is 1.65 times that.
-        float pickHeight = ((float)(Screen.width) / (float)(Screen.height)) / (float)(16f/9f) *scaleModifier ;
+        float pickHeight = ((float)(Screen.width) / (float)(Screen.height)) / (16f/9f) *scaleModifier ;
         transform.localScale = new Vector3(1.65f*pickHeight,1.65f*pickHeight,1);
 
         //currency counter location

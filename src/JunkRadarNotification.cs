@@ -15,7 +15,7 @@ public class JunkRadarNotification : MonoBehaviour {
 		player = GameObject.Find("Player");
 		// Each radar keeps one private marker instance and toggles it rather than spawning new
 		// ones.
-		targetInstantiated = Instantiate(target) as GameObject;
+		targetInstantiated = Instantiate(target);
 		targetInstantiated.SetActive(false);
 		gameController = GameObject.Find("GameController");
 	}

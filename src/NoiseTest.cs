@@ -45,7 +45,6 @@ public class NoiseTest : MonoBehaviour {
     float getFractalNoise(float xCoord, float yCoord) {
         
         // Mathf.PerlinNoise returns roughly 0..1, so the value is used directly as grey.
-        float t = Mathf.PerlinNoise(xCoord + offset1.x, yCoord + offset1.y);
-        return t;
+        return Mathf.PerlinNoise(xCoord + offset1.x, yCoord + offset1.y);
     }
 }

@@ -41,8 +41,7 @@ public class PlayerPrefsSerializer  {
     {
         MemoryStream memoryStream = new MemoryStream(saveState);
         formatter.Binder = new PlayerPrefsBinder(typeof(T));
-        T deserializedObject = (T)formatter.Deserialize(memoryStream);
-        return deserializedObject;
+        return (T)formatter.Deserialize(memoryStream);
     }
 	
 	public static T Load<T>(string prefKey)

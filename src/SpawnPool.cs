@@ -46,7 +46,7 @@ public class SpawnPool : MonoBehaviour {
 					pool.Add(spawnableGameObject[i].gameObject.name.ToLower(), new List<GameObject>());
 				}
 				if (pool[spawnableGameObject[i].gameObject.name.ToLower()].Count<spawnableGameObject[i].amount){
-					GameObject newGameObject = Instantiate(spawnableGameObject[i].gameObject) as GameObject;
+					GameObject newGameObject = Instantiate(spawnableGameObject[i].gameObject);
 					newGameObject.SetActive(false);
 					pool[spawnableGameObject[i].gameObject.name.ToLower()].Add(newGameObject);
 					poolList.Add(newGameObject);
@@ -71,7 +71,7 @@ public class SpawnPool : MonoBehaviour {
 					particlePool.Add(particleEffects[i].gameObject.name.ToLower(), new List<GameObject>());
 				}
 				if (particlePool[particleEffects[i].gameObject.name.ToLower()].Count<particleEffects[i].amount){
-					GameObject newGameObject = Instantiate(particleEffects[i].gameObject) as GameObject;
+					GameObject newGameObject = Instantiate(particleEffects[i].gameObject);
 					newGameObject.SetActive(false);
 					particlePool[particleEffects[i].gameObject.name.ToLower()].Add(newGameObject);
 					particlePoolList.Add(newGameObject);

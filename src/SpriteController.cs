@@ -92,7 +92,7 @@ public class SpriteController : MonoBehaviour {
                 currentHorizontalChains[i].sprite = starWarsHorizonalChain;
 
             if(changeLocation)
-                transform.localPosition = new Vector2(starWarsLocation.x, starWarsLocation.y);
+                transform.localPosition = starWarsLocation;
             break;
             case Skin.regular:
             currentSprite.sprite = regular;
@@ -107,7 +107,7 @@ public class SpriteController : MonoBehaviour {
                 currentHorizontalChains[i].sprite = regularHorizonalChain;
 
             if (changeLocation)
-                transform.localPosition = new Vector2(regoLocation.x, regoLocation.y);
+                transform.localPosition = regoLocation;
             break;
         }
     }

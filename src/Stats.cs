@@ -366,7 +366,7 @@ public class Stats : MonoBehaviour {
             switch (lowerName)
             {
                 case ("kamakazi"):
-                    ObjectsDestroyed[1]++;
+                    ObjectsDestroyed[(int)Enemy.Kamakazi]++;
                     try
                     {
                         GameSaveManager.instance.IncrementEnemiesDestroy(Enemy.Kamakazi);
@@ -382,7 +382,7 @@ public class Stats : MonoBehaviour {
 
 
                 case ("arbalest"):
-                    ObjectsDestroyed[2]++;
+                    ObjectsDestroyed[(int)Enemy.Arbalest]++;
                     try
                     {
                         GameSaveManager.instance.IncrementEnemiesDestroy(Enemy.Arbalest);
@@ -396,7 +396,7 @@ public class Stats : MonoBehaviour {
 
 
                 case ("gyre"):
-                    ObjectsDestroyed[3]++;
+                    ObjectsDestroyed[(int)Enemy.Gyre]++;
                     try
                     {
                         GameSaveManager.instance.IncrementEnemiesDestroy(Enemy.Gyre);
@@ -410,7 +410,7 @@ public class Stats : MonoBehaviour {
 
 
                 case ("turret"):
-                    ObjectsDestroyed[4]++;
+                    ObjectsDestroyed[(int)Enemy.Turret]++;
                     try
                     {
                         GameSaveManager.instance.IncrementEnemiesDestroy(Enemy.Turret);
@@ -424,7 +424,7 @@ public class Stats : MonoBehaviour {
 
 
                 case ("twinhead"):
-                    ObjectsDestroyed[5]++;
+                    ObjectsDestroyed[(int)Enemy.TwinHead]++;
                     try
                     {
                         GameSaveManager.instance.IncrementEnemiesDestroy(Enemy.TwinHead);
@@ -438,7 +438,7 @@ public class Stats : MonoBehaviour {
 
 
                 case ("flytrap"):
-                    ObjectsDestroyed[0]++;
+                    ObjectsDestroyed[(int)Enemy.FlyTrap]++;
                     try
                     {
                         GameSaveManager.instance.IncrementEnemiesDestroy(Enemy.FlyTrap);
@@ -452,7 +452,7 @@ public class Stats : MonoBehaviour {
 
 
                 case ("dragonsnake"):
-                    ObjectsDestroyed[7]++;
+                    ObjectsDestroyed[(int)Enemy.DragonSnake]++;
                     try
                     {
                         GameSaveManager.instance.IncrementEnemiesDestroy(Enemy.DragonSnake);
@@ -466,7 +466,7 @@ public class Stats : MonoBehaviour {
 
 
                 case("breathingboss"):
-                    ObjectsDestroyed[6]++;
+                    ObjectsDestroyed[(int)Enemy.BreathingGuy]++;
                     try
                     {
                         GameSaveManager.instance.IncrementEnemiesDestroy(Enemy.BreathingGuy);

@@ -182,7 +182,7 @@ public class TwinAI : MonoBehaviour {
 		volumePercent = SFXHUDController.instance.volumePercent;
 		// The SFX volume from the save file is multiplied by the HUD percentage and the clip's
 		// base volume captured in Awake.
-		realVolumePercent = NewGameSaveManager.instance.sfxVolume / 1f; 
+		realVolumePercent = NewGameSaveManager.instance.sfxVolume; 
 		GetComponent<AudioSource>().volume = volume * realVolumePercent * volumePercent;
 		if (MenuController.instance.GamePlaying ()) {
 			AudioTimeCount ();
