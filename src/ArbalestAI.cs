@@ -18,7 +18,7 @@ public class ArbalestAI : MonoBehaviour {
 	public float bulletRate;
 	public float acceleration;
 
-	private float tempDistance;
+	private float savedShipRange;
 	private Queue<Vector2> collision = new Queue<Vector2>();
 
 	public GameObject frontOfShip;
@@ -47,7 +47,7 @@ public class ArbalestAI : MonoBehaviour {
 		player = GameObject.Find ("Player");
 		stealthMode = false;
 		UpdateWorldPositions ();
-		tempDistance = -1;
+		savedShipRange = -1;
 		sfxController = gameObject.GetComponent<SFXController> ();
 	}
 
@@ -112,49 +112,49 @@ public class ArbalestAI : MonoBehaviour {
 	/// </summary>
 	public void GetRange()
 	{
-		if(!stealthMode && powerUpController.StealthMode() && tempDistance == -1)
+		if(!stealthMode && powerUpController.StealthMode() && savedShipRange == -1)
 		{
 			stealthMode = powerUpController.StealthMode();
-			tempDistance = shipRange;
-			float num = 0f;
+			savedShipRange = shipRange;
+			float rangeScale = 0f;
 			switch(GameSaveManager.instance.GetUpgradeStage(Upgrades.StealthMode))
 			{
-			case 0: num = 0.85f;
+			case 0: rangeScale = 0.85f;
 				break;
-			case 1: num = 0.7f;
+			case 1: rangeScale = 0.7f;
 				break;
-			case 2: num = 0.55f;
+			case 2: rangeScale = 0.55f;
 				break;
-			case 3: num = 0.4f;
+			case 3: rangeScale = 0.4f;
 				break;
-			default: num = 0.85f;
+			default: rangeScale = 0.85f;
 				break;
 			}
-			shipRange = shipRange * num;
+			shipRange = shipRange * rangeScale;
 		}
 		else if(stealthMode && !powerUpController.StealthMode()) {
 			stealthMode = powerUpController.StealthMode();
-			shipRange = tempDistance;
-			tempDistance = -1;
+			shipRange = savedShipRange;
+			savedShipRange = -1;
 		}
 	}
 
 	private void Shoot(){
-		Vector2 direction = bulletDirection.position - transform.position;
-		direction.Normalize ();
+		Vector2 shotDirection = bulletDirection.position - transform.position;
+		shotDirection.Normalize ();
 		time -= Time.deltaTime;
 		if (time <= 0) {
 			sfxController.Play (shootingSfx);
 			time = bulletRate;
-			GameObject g = NewSpawnPool.instance.getGameObject(bulletPrefab);
+			GameObject bullet = NewSpawnPool.instance.getGameObject(bulletPrefab);
 
-			g.transform.position = bulletDirection.position;
-			g.SetActive (true);
+			bullet.transform.position = bulletDirection.position;
+			bullet.SetActive (true);
 
-			g.GetComponent<Rigidbody2D> ().AddForce (direction * bulletForce);
+			bullet.GetComponent<Rigidbody2D> ().AddForce (shotDirection * bulletForce);
 
 			// The -90 turns a sprite that points along +Y to face the direction of travel.
-			g.transform.rotation = Quaternion.AngleAxis(Mathf.Atan2 (direction.y, direction.x) * Mathf.Rad2Deg - 90, Vector3.forward);
+			bullet.transform.rotation = Quaternion.AngleAxis(Mathf.Atan2 (shotDirection.y, shotDirection.x) * Mathf.Rad2Deg - 90, Vector3.forward);
 		}
 	}
 

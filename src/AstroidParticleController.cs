@@ -9,8 +9,8 @@ public class AstroidParticleController : MonoBehaviour
 
 	#region Variables
 
-	private ParticleSystem particleSystem1;
-	private ParticleSystem particleSystem2;
+	private ParticleSystem ownParticles;
+	private ParticleSystem childParticles;
 
 	public AudioClip wbAstroid1;
 	public AudioClip wbAstroid2;
@@ -39,11 +39,11 @@ public class AstroidParticleController : MonoBehaviour
 		// Captures the inspector volume once, so each sound scales from this base rather than
 		// compounding on the last scaled value.
 		volume = GetComponent<AudioSource> ().volume;
-		particleSystem1 = GetComponent<ParticleSystem> ();
+		ownParticles = GetComponent<ParticleSystem> ();
 		// Only the last child's ParticleSystem is kept; with several children, the earlier ones
 		// are never played or stopped here.
 		foreach (Transform child in this.transform) {
-			particleSystem2 = child.GetComponent<ParticleSystem> ();
+			childParticles = child.GetComponent<ParticleSystem> ();
 		}
 	}
 
@@ -53,17 +53,17 @@ public class AstroidParticleController : MonoBehaviour
 		// time.
 		despawnTime = 5.0f;
 		GetComponent<ParticleSystem> ().Play ();
-		particleSystem2.Play ();
+		childParticles.Play ();
 	}
 
 	void Update ()
 	{
 		despawnTime -= Time.deltaTime;
 		if (despawnTime <= 0.0f) {
-			particleSystem1.Stop ();
-			particleSystem2.Stop ();
-			particleSystem1.Clear ();
-			particleSystem2.Clear ();
+			ownParticles.Stop ();
+			childParticles.Stop ();
+			ownParticles.Clear ();
+			childParticles.Clear ();
 
 			// Deactivation waits for the clip, so a long sound keeps the object alive past five
 			// seconds with its particles already cleared.

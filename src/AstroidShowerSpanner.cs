@@ -58,7 +58,7 @@ public class AstroidShowerSpanner : MonoBehaviour {
 	/// is picked once per shower: 0 below, 1 above, 2 left, 3 right.
 	/// </summary>
 	IEnumerator RunAstroidShower(float length){
-		int random = UnityEngine.Random.Range(0, 4);
+		int side = UnityEngine.Random.Range(0, 4);
 		float time = 0;
 		while(time < length){
 			time ++;
@@ -74,7 +74,7 @@ public class AstroidShowerSpanner : MonoBehaviour {
 			Vector2 direction = Vector2.up;
 
 			// just randomly pick something
-			switch(random){
+			switch(side){
 				case 0:
 				// below the player
 				postion = new Vector2(postion.x, postion.y - UnityEngine.Random.Range(10f, 20f));
@@ -109,7 +109,7 @@ public class AstroidShowerSpanner : MonoBehaviour {
 				Vector2 newPostion ;
 
 				// Waves from below or above spread along x. Side waves spread along y.
-				if(random == 0 || random == 1){
+				if(side == 0 || side == 1){
 					newPostion = new Vector2(postion.x + i, postion.y);
 				}else{
 					newPostion = new Vector2(postion.x, postion.y + i);

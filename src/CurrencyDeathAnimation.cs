@@ -18,7 +18,7 @@ public class CurrencyDeathAnimation : MonoBehaviour {
 
     private TextMesh currencyText;
     private TextMesh hudCrrencyText;
-    private float timeD;
+    private float elapsedTime;
     private float endTime;
     private float spawnDelay;
     private int countedCurrency;
@@ -58,7 +58,7 @@ public class CurrencyDeathAnimation : MonoBehaviour {
         money = Stats.instance.GetMoney();
         currencyText.text = storedMoney.ToString();
 
-        timeD = 0;
+        elapsedTime = 0;
         endTime = 0;
         countedCurrency = 0;
         spawnDelay = 0;
@@ -72,7 +72,7 @@ public class CurrencyDeathAnimation : MonoBehaviour {
         soundTime += Time.deltaTime;
         // Slerp pops the counter from 2.6 to 2 in half a second after each coin lands.
         ending.localScale = Vector3.Slerp(new Vector3(2.6f,2.6f,1f),new Vector3(2f,2f,1f), currancyAnimation * 2f);
-        timeD += Time.deltaTime;
+        elapsedTime += Time.deltaTime;
 
         for(int i = 0; i < time.Count; i++)
         {
@@ -81,7 +81,7 @@ public class CurrencyDeathAnimation : MonoBehaviour {
 
         // With spawnDelay not yet raised, many coins spawn in one frame; staggering starts only
         // once fewer than 50 remain.
-        while (money > 0 && timeD > spawnDelay)
+        while (money > 0 && elapsedTime > spawnDelay)
         {
             money--;
             hudCrrencyText.text = money.ToString();
@@ -94,7 +94,7 @@ public class CurrencyDeathAnimation : MonoBehaviour {
 
             if(money < 50)
             {
-                spawnDelay = UnityEngine.Random.Range(0f, 0.1f) + timeD;
+                spawnDelay = UnityEngine.Random.Range(0f, 0.1f) + elapsedTime;
             }
 
 

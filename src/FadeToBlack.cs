@@ -8,7 +8,7 @@ public class FadeToBlack : MonoBehaviour {
     public GameObject HUD;
     public GameObject MainMenu;
     private SpriteRenderer spriterenderer;
-    private float time;
+    private float alpha;
     private State state;
     private GridController gridController;
     private ShipController shipController;
@@ -44,17 +44,17 @@ public class FadeToBlack : MonoBehaviour {
     /// </summary>
     IEnumerator Fade()
     {
-        time = 0;
+        alpha = 0;
         yield return null;
         while (spriterenderer.color.a < 1f)
         {
             // Rising 5 per second makes the fade take about 0.2 s.
-            time += Time.deltaTime * 5f;
-            spriterenderer.SetAlpha(time);
+            alpha += Time.deltaTime * 5f;
+            spriterenderer.SetAlpha(alpha);
             yield return null;
         }
 
-        time = 1;
+        alpha = 1;
         spriterenderer.SetAlpha(1);
 
         yield return null;
@@ -89,8 +89,8 @@ public class FadeToBlack : MonoBehaviour {
 
         while (spriterenderer.color.a > 0f)
         {
-            time -= Time.deltaTime * 5f;
-            spriterenderer.SetAlpha(time);
+            alpha -= Time.deltaTime * 5f;
+            spriterenderer.SetAlpha(alpha);
             yield return null;
         }
 

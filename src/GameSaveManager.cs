@@ -568,11 +568,11 @@ public class GameSaveManager : MonoBehaviour
         return false;
     }
 
-    public bool EnemyFound(int enemyFoud)
+    public bool EnemyFound(int enemy)
     {
-        if (savedGame.enemyFound[enemyFoud] < 1)
+        if (savedGame.enemyFound[enemy] < 1)
         {
-            savedGame.enemyFound[enemyFoud] = 1;
+            savedGame.enemyFound[enemy] = 1;
 
             return true;
         }

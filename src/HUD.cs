@@ -89,13 +89,13 @@ public class HUD : MonoBehaviour
 
     public void AdjustForResolution(float scaleModifier)
     {
-        Vector2 topCorner = mainCamera.ScreenToWorldPoint(Vector3.zero);
-        transform.position = new Vector3(topCorner.x, topCorner.y, transform.position.z);
+        Vector2 bottomLeftCorner = mainCamera.ScreenToWorldPoint(Vector3.zero);
+        transform.position = new Vector3(bottomLeftCorner.x, bottomLeftCorner.y, transform.position.z);
 
         // Scale is the aspect ratio relative to 16:9, times scaleModifier. On 16:10 (1.6) this
         // gives 0.9 * scaleModifier, and the HUD scale is 1.65 times that.
-        float pickHeight = ((float)(Screen.width) / (float)(Screen.height)) / (16f/9f) *scaleModifier ;
-        transform.localScale = new Vector3(1.65f*pickHeight,1.65f*pickHeight,1);
+        float aspectScale = ((float)(Screen.width) / (float)(Screen.height)) / (16f/9f) *scaleModifier ;
+        transform.localScale = new Vector3(1.65f*aspectScale,1.65f*aspectScale,1);
 
         //currency counter location
         Vector2 edgePosition = mainCamera.ScreenToWorldPoint(new Vector3(0, Screen.height));
@@ -257,15 +257,15 @@ public class HUD : MonoBehaviour
             currentTint = HealthBarTint.normal;
         }
     }
-    public void Pause(bool doIt)
+    public void Pause(bool pause)
     {
         
         // CloseNow is cleared so the animated close path runs. UnPauseSkipAnimation sets it to
         // skip that path.
         pauseAnimator.SetBool("CloseNow", false);
-        pauseAnimator.SetBool("Pause", doIt);
-        pauseAnimator.SetBool("UnPause", !doIt);
-        if (doIt)
+        pauseAnimator.SetBool("Pause", pause);
+        pauseAnimator.SetBool("UnPause", !pause);
+        if (pause)
             SFXHUDController.instance.Play(pauseOpen);
         else
         {
@@ -275,9 +275,9 @@ public class HUD : MonoBehaviour
         // Music is muffled only while a game is running. Pausing from menus leaves the music as it
         // is.
         if(MenuController.instance.GamePlaying())
-        MusicController.instance.MuffleMusic(doIt);
+        MusicController.instance.MuffleMusic(pause);
 
-        if (doIt)
+        if (pause)
         {
             PauseController.instance.Pause();
 

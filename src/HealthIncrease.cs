@@ -51,9 +51,9 @@ public class HealthIncrease : MonoBehaviour {
 		if (Stats.instance != null) {
 			Stats.instance.IncresePlayerHealth(healthIncrease);
 		}
-		ParticleController p = GetComponent<ParticleController>();
-		if (p != null){
-			p.OnDead();
+		ParticleController particles = GetComponent<ParticleController>();
+		if (particles != null){
+			particles.OnDead();
 		}
 		SFXHUDController.instance.Play(pickUpSfx);
 		objectTracker.DestroyObject();

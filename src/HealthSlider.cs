@@ -14,15 +14,15 @@ public class HealthSlider : MonoBehaviour
 
 	void Update ()
 	{
-		float healthp = Stats.instance.GetHealthPercentage();
+		float healthPercentage = Stats.instance.GetHealthPercentage();
 		// Below 75% health the bar shrinks into its first quarter, so 0.6 health shows as 0.2.
-		if (healthp < 0.75f)
+		if (healthPercentage < 0.75f)
 		{
-			slider.BarProgress = 0.25f * (healthp / 0.75f);
+			slider.BarProgress = 0.25f * (healthPercentage / 0.75f);
 		}
 		else
 		{
-			slider.BarProgress = healthp;
+			slider.BarProgress = healthPercentage;
 		}
 	}
 

@@ -69,14 +69,14 @@ public class JunkRadarNotification : MonoBehaviour {
 	/// Despite the name, true shows the marker and false hides it. SetActive is called only when
 	/// the state actually changes.
 	/// </summary>
-	public void Disable(bool disable){
+	public void Disable(bool show){
 		if (targetInstantiated != null) {
-			if (!targetInstantiated.activeInHierarchy && disable){
-				targetInstantiated.gameObject.SetActive(disable);
+			if (!targetInstantiated.activeInHierarchy && show){
+				targetInstantiated.gameObject.SetActive(show);
 			}
 			
-			if (targetInstantiated.activeInHierarchy && !disable){
-				targetInstantiated.gameObject.SetActive(disable);
+			if (targetInstantiated.activeInHierarchy && !show){
+				targetInstantiated.gameObject.SetActive(show);
 			}
 		}
 	}

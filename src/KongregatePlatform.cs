@@ -23,9 +23,9 @@ class KongregatePlatform : MonoBehaviour, ISocialPlatform
     public static KongregatePlatform Activate()
     {
         Social.Active = Instance;
-        GameObject amazonCore = new GameObject("KongregateManager");
-        sInstance.thisGameObject = amazonCore;
-        amazonCore.AddComponent<KongregatePlatform>();
+        GameObject managerObject = new GameObject("KongregateManager");
+        sInstance.thisGameObject = managerObject;
+        managerObject.AddComponent<KongregatePlatform>();
         return Instance;
     }
 

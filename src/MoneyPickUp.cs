@@ -199,9 +199,9 @@ public class MoneyPickUp : MonoBehaviour
 
 	private Vector2 AngleToVector2 (float angle)
 	{
-		Vector2 v = new Vector2 (Mathf.Cos (angle * Mathf.Deg2Rad),
+		Vector2 direction = new Vector2 (Mathf.Cos (angle * Mathf.Deg2Rad),
 			                      -Mathf.Sin (angle * Mathf.Deg2Rad));
-		v.Normalize ();
-		return v;
+		direction.Normalize ();
+		return direction;
 	}
 }

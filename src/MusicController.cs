@@ -47,11 +47,11 @@ public class MusicController : MonoBehaviour
         StartCoroutine(CallSplash());
 	}
 
-    public void SetVolume(float volumeArgs)
+    public void SetVolume(float volume)
     {
         // previousVolume is stored but never read in this class.
-        previousVolume = volumeArgs;
-        chosenVolume = volumeArgs;
+        previousVolume = volume;
+        chosenVolume = volume;
         GameSaveManager.instance.SetVolume(chosenVolume);
     }
 	
@@ -100,9 +100,9 @@ public class MusicController : MonoBehaviour
             }
             // The next swap is scheduled 3 seconds before the clip ends; a clip shorter than 3
             // seconds gives a negative wait, which restarts on the next frame.
-            float _secondsToWait = audioSource.clip.length - 3;
+            float nextWait = audioSource.clip.length - 3;
             audioSource.Play();
-            StartCoroutine(GameMusic(gameMusic, _secondsToWait));
+            StartCoroutine(GameMusic(gameMusic, nextWait));
         }
     }
 

@@ -30,9 +30,9 @@ public class MuteButton : MonoBehaviour
 		}
 	}
 
-	public void OnChange(bool mute)
+	public void OnChange(bool soundOn)
 	{
-		NewGameSaveManager.instance.muted = !mute;
+		NewGameSaveManager.instance.muted = !soundOn;
 	}
 
 }

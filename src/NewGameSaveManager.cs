@@ -75,8 +75,8 @@ public class NewGameSaveManager : MonoBehaviour
 
 	void Load()
 	{
-		string s = PlayerPrefs.GetString("save");
-		save = JsonUtility.FromJson<SavedGame>(s);
+		string json = PlayerPrefs.GetString("save");
+		save = JsonUtility.FromJson<SavedGame>(json);
 
 		// If parsing gives null, a new SavedGame with its default values is used.
 		if (save == null)

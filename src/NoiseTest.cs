@@ -10,12 +10,12 @@ public class NoiseTest : MonoBehaviour {
 
     private Texture2D noiseTex;
     private Color[] pix;
-    private Vector2 offset1;
+    private Vector2 offset;
 
     // Use this for initialization
 	void Start () {
         // A random offset into the Perlin field, so each run samples a different region.
-        offset1 = Random.insideUnitCircle * 100;
+        offset = Random.insideUnitCircle * 100;
         noiseTex = new Texture2D(pixWidth, pixHeight);
         pix = new Color[noiseTex.width * noiseTex.height];
         GetComponent<Renderer>().material.mainTexture = noiseTex;
@@ -45,6 +45,6 @@ public class NoiseTest : MonoBehaviour {
     float getFractalNoise(float xCoord, float yCoord) {
         
         // Mathf.PerlinNoise returns roughly 0..1, so the value is used directly as grey.
-        return Mathf.PerlinNoise(xCoord + offset1.x, yCoord + offset1.y);
+        return Mathf.PerlinNoise(xCoord + offset.x, yCoord + offset.y);
     }
 }

@@ -86,9 +86,9 @@ public class ParticleEffect : MonoBehaviour
 	void Explode ()
 	{
 		for (int i = 0; i < particles.Length; i++) {
-			Vector2 temp = Random.insideUnitCircle;
-			temp.Normalize ();
-			particleRigidbodys [i].AddForce (temp * 400.0f);
+			Vector2 direction = Random.insideUnitCircle;
+			direction.Normalize ();
+			particleRigidbodys [i].AddForce (direction * 400.0f);
 		}
 	}
 

@@ -658,9 +658,9 @@ public class PowerUpController : MonoBehaviour
         }
     }
 
-    void AttachRammer(bool AttachRammer)
+    void AttachRammer(bool attach)
     {
-        rammer.SetActive(AttachRammer);
+        rammer.SetActive(attach);
     }
 
     public void AttachWreckingBall(bool attach)

@@ -46,9 +46,9 @@ public class QuickSort {
 
 		// Next(length - 1) returns 0 to length - 2, so the last element is never picked as pivot;
 		// at length 2 the pivot is always leftIndex.
-		int random = rnd.Next(length - 1) + leftIndex;
-		Node pivot = sequence[random];
-		sequence[random] = sequence[leftIndex]; //switch pivot and start
+		int pivotIndex = rnd.Next(length - 1) + leftIndex;
+		Node pivot = sequence[pivotIndex];
+		sequence[pivotIndex] = sequence[leftIndex]; //switch pivot and start
 		sequence[leftIndex] = pivot;
 		
 		int left = leftIndex + 1;
@@ -56,8 +56,8 @@ public class QuickSort {
 		
 		bool shouldLeftMove = true;
 		bool shouldRightMove = true;
-		bool loopBool = false;
-		while (left != right && loopBool == false)
+		bool pointersMet = false;
+		while (left != right && pointersMet == false)
 		{
 			if (shouldLeftMove)
 			{
@@ -69,11 +69,11 @@ public class QuickSort {
 				{
 					shouldLeftMove = false;
 				} else {
-					// The pointers never cross; once they are adjacent, loopBool stops the scan.
+					// The pointers never cross; once they are adjacent, pointersMet stops the scan.
 					if (left + 1 < right)
 					{
 						left = left + 1;
-					} else {loopBool = true;}
+					} else {pointersMet = true;}
 				}
 			}
 			if (shouldRightMove)
@@ -84,7 +84,7 @@ public class QuickSort {
 				} else {
 					if (right - 1 > left){
 						right = right - 1;
-					} else {loopBool = true;}
+					} else {pointersMet = true;}
 				}
 			}
 			if (!shouldLeftMove && !shouldRightMove){
@@ -93,7 +93,7 @@ public class QuickSort {
 				if (left + 1 < right)
 				{
 					left = left + 1;
-				}else {loopBool = true;}
+				}else {pointersMet = true;}
 				if (right - 1 > left){
 					right = right - 1;
 				}
@@ -156,8 +156,8 @@ public class QuickSort {
 		
 		bool shouldLeftMove = true;
 		bool shouldRightMove = true;
-		bool loopBool = false;
-		while (left != right && loopBool == false)
+		bool pointersMet = false;
+		while (left != right && pointersMet == false)
 		{
 			if (shouldLeftMove)
 			{
@@ -172,7 +172,7 @@ public class QuickSort {
 					if (left + 1 < right)
 					{
 						left = left + 1;
-					} else {loopBool = true;}
+					} else {pointersMet = true;}
 				}
 			}
 			
@@ -184,7 +184,7 @@ public class QuickSort {
 				} else {
 					if (right - 1 > left){
 						right = right - 1;
-					} else {loopBool = true;}
+					} else {pointersMet = true;}
 				}
 			}
 			
@@ -195,7 +195,7 @@ public class QuickSort {
 				if (left + 1 < right)
 				{
 					left = left + 1;
-				} else {loopBool = true;}
+				} else {pointersMet = true;}
 				if (right - 1 > left){
 					right = right - 1;
 				}

@@ -33,10 +33,10 @@ public class SectorBoarders : MonoBehaviour {
 
         // spawn on wall unless actually spawned already
         // walls are created within 0.3 radians divided by the sector number of the player
-        for (float fl = -0.3f / sector; fl < 0.3f / sector; fl += Mathf.Deg2Rad) {
+        for (float angleOffset = -0.3f / sector; angleOffset < 0.3f / sector; angleOffset += Mathf.Deg2Rad) {
             // Rounding to whole degrees keeps each wall slot unique per sector, so revisits never
             // respawn it.
-            index = Mathf.RoundToInt((angle + fl) * Mathf.Rad2Deg);
+            index = Mathf.RoundToInt((angle + angleOffset) * Mathf.Rad2Deg);
             // Atan2 gives -180..180 degrees; adding 360 folds it into 0..359 for the array index.
             if (index < 0)
                 index += 360;
@@ -44,7 +44,7 @@ public class SectorBoarders : MonoBehaviour {
             // Sector index must stay below 1000, the first dimension allocated in Reset.
             if (!spawnd [sector, index]) {
                 spawnd [sector, index] = true;
-                generateAstroid(sector * sectorSize, angle + fl);
+                generateAstroid(sector * sectorSize, angle + angleOffset);
             }
         }
     }

@@ -111,12 +111,11 @@ public class ShipExplosions : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The percent argument is a stage index from 0 to 3, not a percentage. Lower stages hide more
-	/// groups: 0 hides all three groups, 2 hides only _75, and 3 restores everything. Other values
-	/// do nothing.
+	/// The stage runs from 0 to 3. Lower stages hide more groups: 0 hides all three groups, 2
+	/// hides only _75, and 3 restores everything. Other values do nothing.
 	/// </summary>
-	public void Explode(int percent){
-		switch (percent){
+	public void Explode(int stage){
+		switch (stage){
 			case 0:
 				UpdateDirections();
 				_25Percent(true);
@@ -198,8 +197,8 @@ public class ShipExplosions : MonoBehaviour {
 	/// Stage 1 leaves _25 as it is and stage 2 leaves _25 and _50 as they are. Only stages 0 and 3
 	/// restore every group.
 	/// </summary>
-	public void Heal(int percent){
-		switch (percent){
+	public void Heal(int stage){
+		switch (stage){
 			case 0:
 				_25Percent(false);
 				_50Percent(false);
@@ -240,10 +239,10 @@ public class ShipExplosions : MonoBehaviour {
 			// The explosion effect is spawned only when the ship is disabled with less than 10%
 			// health left.
 			if (Stats.instance.GetHealthPercentage() < 0.1f){
-				GameObject i = NewSpawnPool.instance.getGameObject(shipExplosion);
-				i.SetActive(true);
-				i.transform.position = this.transform.position;
-				i.transform.rotation = this.transform.rotation;
+				GameObject explosion = NewSpawnPool.instance.getGameObject(shipExplosion);
+				explosion.SetActive(true);
+				explosion.transform.position = this.transform.position;
+				explosion.transform.rotation = this.transform.rotation;
 			}
 		}
 	}

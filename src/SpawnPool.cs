@@ -17,7 +17,7 @@ public class SpawnPool : MonoBehaviour {
 	public bool doneLoading;
 	private int loadingSpeedCounter;
 	private float spawnTime;
-	private int poolListCount;
+	private int poolListIndex;
 	
 	void Awake(){
 		instance = this;
@@ -159,15 +159,15 @@ public class SpawnPool : MonoBehaviour {
 		// Checks at most 50 objects per frame, resuming where the last frame stopped; a wrap to
 		// zero uses up one step.
 		for (int i=0; i<50; i++){
-			if (poolListCount<poolList.Count){
+			if (poolListIndex<poolList.Count){
 				// Objects tagged RareEnemy are never culled, however far away.
-				if (poolList[poolListCount].activeSelf && poolList[poolListCount].tag!="RareEnemy" && (Vector2.Distance(player.transform.position, poolList[poolListCount].transform.position)>60)){
-					poolList[poolListCount].SendMessage("PauseGame",false, SendMessageOptions.DontRequireReceiver);
-					poolList[poolListCount].SetActive(false);
+				if (poolList[poolListIndex].activeSelf && poolList[poolListIndex].tag!="RareEnemy" && (Vector2.Distance(player.transform.position, poolList[poolListIndex].transform.position)>60)){
+					poolList[poolListIndex].SendMessage("PauseGame",false, SendMessageOptions.DontRequireReceiver);
+					poolList[poolListIndex].SetActive(false);
 				}
-				poolListCount++;
+				poolListIndex++;
 			}else{
-				poolListCount = 0;
+				poolListIndex = 0;
 			}
 		}
 	}

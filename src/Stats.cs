@@ -325,14 +325,14 @@ public class Stats : MonoBehaviour {
 
     public int GetTotalEnemiesDestroyed()
     {
-        int num = 0;
+        int total = 0;
 
         for (int i = 0; i < ObjectsDestroyed.Length; i++)
         {
-            num += ObjectsDestroyed[i];
+            total += ObjectsDestroyed[i];
         }
 
-        return num;
+        return total;
 
     }
 

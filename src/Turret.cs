@@ -17,7 +17,7 @@ public class Turret : MonoBehaviour {
 	public float shipRange;
 	public float bulletForce;
 	public float bulletRate;
-	private float tempDistance;
+	private float savedShipRange;
 	private float angleToPlayer;
 	public Transform bulletSpawnPoint;
 	private Quaternion midRotation;
@@ -43,7 +43,7 @@ public class Turret : MonoBehaviour {
 		stealthMode = false;
 		// -1 marks "no range saved"; GetRange only shrinks shipRange when this marker is set, so
 		// the reduction is applied once per stealth period.
-		tempDistance = -1;
+		savedShipRange = -1;
 	}
 
 	void FixedUpdate(){
@@ -52,11 +52,11 @@ public class Turret : MonoBehaviour {
 			GetRange();
 			Vector2 direction = (player.transform.position - head.transform.position);
 			float distance = Vector2.Distance(transform.position, player.transform.position);
-			Vector2 distance1 = (player.transform.position - transform.position);
+			Vector2 toPlayer = (player.transform.position - transform.position);
 			// Angle between the turret's up axis and the player, 0 to 180 degrees. It picks the
 			// mode: up to 60 both parts aim, up to 110 only the head aims, beyond that the turret
 			// idles.
-			angleToPlayer = Vector2.Angle(transform.up, distance1);
+			angleToPlayer = Vector2.Angle(transform.up, toPlayer);
 
 			if (distance < shipRange) {
 				if (angleToPlayer <= 60){
@@ -104,14 +104,14 @@ public class Turret : MonoBehaviour {
 				// force.
 				Vector2 shootDir = (bulletSpawnPoint.position - head.transform.position);
 				time = bulletRate;
-				GameObject temp_bullet = spawnPool.Get("EnemyBullet");
-				temp_bullet.transform.position = bulletSpawnPoint.position;
-				temp_bullet.SetActive(true);
+				GameObject enemyBullet = spawnPool.Get("EnemyBullet");
+				enemyBullet.transform.position = bulletSpawnPoint.position;
+				enemyBullet.SetActive(true);
 				//bullet movement
-				temp_bullet.GetComponent<Rigidbody2D>().AddForce(shootDir * bulletForce);
+				enemyBullet.GetComponent<Rigidbody2D>().AddForce(shootDir * bulletForce);
 
 				//rotation
-				temp_bullet.transform.rotation = Quaternion.AngleAxis(Mathf.Atan2 (shootDir.y, shootDir.x) * Mathf.Rad2Deg - 90, Vector3.forward);
+				enemyBullet.transform.rotation = Quaternion.AngleAxis(Mathf.Atan2 (shootDir.y, shootDir.x) * Mathf.Rad2Deg - 90, Vector3.forward);
 			}
 	}
 
@@ -130,31 +130,31 @@ public class Turret : MonoBehaviour {
 	/// stages 0 to 3, range becomes 85%, 70%, 55% or 40%, so a range of 10 at stage 3 becomes 4.
 	/// </summary>
 	public void GetRange(){
-		if(!stealthMode && powerUpController.StealthMode() && tempDistance == -1)
+		if(!stealthMode && powerUpController.StealthMode() && savedShipRange == -1)
 		{
 			stealthMode = powerUpController.StealthMode();
 			// Keep the unscaled range so the exact value can be restored when stealth ends.
-			tempDistance = shipRange;
-			float num = 0f;
+			savedShipRange = shipRange;
+			float rangeScale = 0f;
 			switch(GameSaveManager.instance.GetUpgradeStage(Upgrades.StealthMode))
 			{
-			case 0: num = 0.85f;
+			case 0: rangeScale = 0.85f;
 				break;
-			case 1: num = 0.7f;
+			case 1: rangeScale = 0.7f;
 				break;
-			case 2: num = 0.55f;
+			case 2: rangeScale = 0.55f;
 				break;
-			case 3: num = 0.4f;
+			case 3: rangeScale = 0.4f;
 				break;
-			default: num = 0.85f;
+			default: rangeScale = 0.85f;
 				break;
 			}
-			shipRange = shipRange * num;
+			shipRange = shipRange * rangeScale;
 		}
 		else if(stealthMode && !powerUpController.StealthMode()) {
 			stealthMode = powerUpController.StealthMode();
-			shipRange = tempDistance;
-			tempDistance = -1;
+			shipRange = savedShipRange;
+			savedShipRange = -1;
 		}
 	}
 }

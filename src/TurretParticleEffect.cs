@@ -15,14 +15,14 @@ public class TurretParticleEffect : MonoBehaviour {
         // Waits one frame after enabling before spawning the pooled object, then another frame
         // before destroying it through Health, so it is active and in the grid for a frame first.
         yield return null; 
-        GameObject obj = SpawnPool.instance.Get(astroid.name);
-        obj.SetActive(true);
-        obj.transform.position =spawnPosition.position;
-        obj.transform.rotation = spawnPosition.rotation; 
+        GameObject spawnedAstroid = SpawnPool.instance.Get(astroid.name);
+        spawnedAstroid.SetActive(true);
+        spawnedAstroid.transform.position =spawnPosition.position;
+        spawnedAstroid.transform.rotation = spawnPosition.rotation; 
         // The object is registered with the grid before DestroyObject runs, so any cleanup done by
         // the grid will see it.
-        GridController.instance.addToGrid(new SpawnableGameObject(obj));
+        GridController.instance.addToGrid(new SpawnableGameObject(spawnedAstroid));
        yield return null; 
-        obj.GetComponent<Health>().DestroyObject();
+        spawnedAstroid.GetComponent<Health>().DestroyObject();
     }
 }

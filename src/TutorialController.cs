@@ -61,11 +61,11 @@ public class TutorialController : MonoBehaviour {
                     for (float i = -1; i <= 1; i++) {
                         for (float j = -1; j <= 1; j++) {
                             if (i != 0 || j != 0) {
-                                Vector2 random = new Vector2(i, j);
-                                random.Normalize();
+                                Vector2 direction = new Vector2(i, j);
+                                direction.Normalize();
                                 spawndHints.Add(SpawnPool.instance.Get("Astroid_0"));
                                 spawndHints[spawndHints.Count - 1].SetActive(true);
-                                spawndHints[spawndHints.Count - 1].transform.position = (Vector2)ShipController.instance.shipPosition + random * 4;
+                                spawndHints[spawndHints.Count - 1].transform.position = (Vector2)ShipController.instance.shipPosition + direction * 4;
                                 // Spawned objects are registered with the grid as well as
                                 // activated.
                                 GridController.instance.addToGrid(new SpawnableGameObject(spawndHints[spawndHints.Count - 1]));
@@ -85,11 +85,11 @@ public class TutorialController : MonoBehaviour {
                     for (float i = -1; i <= 1; i+=2) {
                         for (float j = -1; j <= 1; j+=2) {
                             if (i != 0 || j != 0) {
-                                Vector2 random = new Vector2(i, j);
-                                random.Normalize();
+                                Vector2 direction = new Vector2(i, j);
+                                direction.Normalize();
                                 spawndHints.Add(SpawnPool.instance.Get("Kamakazi"));
                                 spawndHints[spawndHints.Count - 1].SetActive(true);
-                                spawndHints[spawndHints.Count - 1].transform.position = (Vector2)ShipController.instance.shipPosition + random * 4;
+                                spawndHints[spawndHints.Count - 1].transform.position = (Vector2)ShipController.instance.shipPosition + direction * 4;
                                 GridController.instance.addToGrid(new SpawnableGameObject(spawndHints[spawndHints.Count - 1]));
                             }
                         }
@@ -102,21 +102,21 @@ public class TutorialController : MonoBehaviour {
             case State.showCollectables:
                 // Counts hints that are now inactive. The step continues once at most one enemy is
                 // left active.
-                int count = 0;
+                int inactiveHints = 0;
                 for (int i = 0; i < spawndHints.Count; i++) {
                     if (!spawndHints[i].activeInHierarchy)
-                        count++;
+                        inactiveHints++;
                 }
-                if (!PowerUpNotifierContoller.instance.isNotifying() && Stats.instance.GetDistance() > 60 && count >= spawndHints.Count - 1) {
+                if (!PowerUpNotifierContoller.instance.isNotifying() && Stats.instance.GetDistance() > 60 && inactiveHints >= spawndHints.Count - 1) {
                     RemoveOldHints();
                     for (float i = -1; i <= 1; i += 2) {
                         for (float j = -1; j <= 1; j += 2) {
                             if (i != 0 || j != 0) {
-                                Vector2 random = new Vector2(i, j);
-                                random.Normalize();
+                                Vector2 direction = new Vector2(i, j);
+                                direction.Normalize();
                                 spawndHints.Add(SpawnPool.instance.Get("IncreaseHealth"));
                                 spawndHints[spawndHints.Count - 1].SetActive(true);
-                                spawndHints[spawndHints.Count - 1].transform.position = (Vector2)ShipController.instance.shipPosition + random * 4;
+                                spawndHints[spawndHints.Count - 1].transform.position = (Vector2)ShipController.instance.shipPosition + direction * 4;
                                 GridController.instance.addToGrid(new SpawnableGameObject(spawndHints[spawndHints.Count - 1]));
                             }
                         }
@@ -126,11 +126,11 @@ public class TutorialController : MonoBehaviour {
                     for (float i = -1; i <= 1; i ++) {
                         for (float j = -1; j <= 1; j ++) {
                             if (i != 0 || j != 0) {
-                                Vector2 random = new Vector2(i, j);
-                                random.Normalize();
+                                Vector2 direction = new Vector2(i, j);
+                                direction.Normalize();
                                 spawndHints.Add(SpawnPool.instance.Get("JunkMoney"));
                                 spawndHints[spawndHints.Count - 1].SetActive(true);
-                                spawndHints[spawndHints.Count - 1].transform.position = (Vector2)ShipController.instance.shipPosition + random * 5;
+                                spawndHints[spawndHints.Count - 1].transform.position = (Vector2)ShipController.instance.shipPosition + direction * 5;
                                 GridController.instance.addToGrid(new SpawnableGameObject(spawndHints[spawndHints.Count - 1]));
                             }
                         }
@@ -141,16 +141,16 @@ public class TutorialController : MonoBehaviour {
                 }
                 break;
             case State.waitForMoney:
-                int count2 = 0;
+                int collectedMoney = 0;
                 for (int i = 0; i < spawndHints.Count; i++) {
                     // Pickups are recognised by name. An inactive "Money" object counts as
                     // collected.
                     if (!spawndHints[i].activeInHierarchy && spawndHints[i].name.Contains("Money"))
-                        count2++;
+                        collectedMoney++;
                 }
                 // Covering 75 distance also advances the step, so the tutorial cannot stall if no
                 // money is collected.
-                if (count2 > 0 || Stats.instance.GetDistance() > 75) {
+                if (collectedMoney > 0 || Stats.instance.GetDistance() > 75) {
                     moneyArrow.SetActive(true);
                     PowerUpNotifierContoller.instance.ShowCustomNotification(5);
                     state = State.waitForEnd;

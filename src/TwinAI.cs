@@ -51,7 +51,7 @@ public class TwinAI : MonoBehaviour {
 	private float beamScale;
 	private float rightDistance;
 	private float leftDistance;
-	private float tempDistance;
+	private float savedShipRange;
 	private float nextTimePlay;
 
 	public float targetDistance;
@@ -103,7 +103,7 @@ public class TwinAI : MonoBehaviour {
 		stealthMode = false;
 		destroyed = false;
 		uncommonIntersection = false;
-		tempDistance = -1;
+		savedShipRange = -1;
 		currentState = State.idleTogether;
 		// Base range captured before any stealth scaling, so ResetTwin and the end of stealth
 		// return to it.
@@ -153,7 +153,7 @@ public class TwinAI : MonoBehaviour {
 		shipRangeSplit = false;
 		makeBeam = false;
 		destroyed = false;
-		tempDistance = -1;
+		savedShipRange = -1;
 		shipRange = defaultShipRange;
 		nextTimePlay = Time.time;
 	}
@@ -373,13 +373,13 @@ public class TwinAI : MonoBehaviour {
 		float y = player.transform.position.y - front.transform.position.y;
 		// Atan(y/x) only covers -90 to 90 degrees and takes no account of the quadrant. When x is
 		// 0 the division gives infinity, and Atan then returns 90.
-		float z = Mathf.Atan (y / x) * Mathf.Rad2Deg;
+		float angle = Mathf.Atan (y / x) * Mathf.Rad2Deg;
 		// Both distances are rounded to tenths. When the path through the front point equals the
 		// straight distance from the center, the twin counts as aligned and its spin stops.
-		float numA = Mathf.RoundToInt(10 * (Vector2.Distance(player.transform.position, front.transform.position) + Vector2.Distance(center.transform.position, front.transform.position)));
-		float numB = (Mathf.RoundToInt(10 * targetDistance));
-		if (numA != numB) {
-			TurnAngle (z); 
+		float pathThroughFront = Mathf.RoundToInt(10 * (Vector2.Distance(player.transform.position, front.transform.position) + Vector2.Distance(center.transform.position, front.transform.position)));
+		float straightDistance = (Mathf.RoundToInt(10 * targetDistance));
+		if (pathThroughFront != straightDistance) {
+			TurnAngle (angle); 
 		}
 		else {
 			transform.GetComponent<Rigidbody2D>().angularVelocity = 0;
@@ -423,31 +423,31 @@ public class TwinAI : MonoBehaviour {
 	}
 
 	public void GetRange(){
-		if(!stealthMode && powerUpController.StealthMode() && tempDistance == -1)
+		if(!stealthMode && powerUpController.StealthMode() && savedShipRange == -1)
 		{
 			stealthMode = powerUpController.StealthMode();
-			tempDistance = shipRange;
-			float num = 0f;
+			savedShipRange = shipRange;
+			float rangeScale = 0f;
 			switch(GameSaveManager.instance.GetUpgradeStage(Upgrades.StealthMode))
 			{
-			case 0: num = 0.85f;
+			case 0: rangeScale = 0.85f;
 				break;
-			case 1: num = 0.7f;
+			case 1: rangeScale = 0.7f;
 				break;
-			case 2: num = 0.55f;
+			case 2: rangeScale = 0.55f;
 				break;
-			case 3: num = 0.4f;
+			case 3: rangeScale = 0.4f;
 				break;
-			default: num = 0.85f;
+			default: rangeScale = 0.85f;
 				break;
 			}
-			shipRange = shipRange * num;
+			shipRange = shipRange * rangeScale;
 		}
 		else if(stealthMode && !powerUpController.StealthMode()) {
 			stealthMode = powerUpController.StealthMode();
-			shipRange = tempDistance;
-			tempDistance = -1;
-			// Whatever was saved in tempDistance, the range always ends up at defaultShipRange.
+			shipRange = savedShipRange;
+			savedShipRange = -1;
+			// Whatever was saved in savedShipRange, the range always ends up at defaultShipRange.
 			shipRange = defaultShipRange;
 		}
 	}

@@ -211,8 +211,8 @@ public class UpgradeFourTurretController : MonoBehaviour
 	/// <summary>
 	/// true mutes: playSFX is always the inverse of mute.
 	/// </summary>
-	public void MuteEverything(bool soManyBools){
-		mute = soManyBools;
-		playSFX = !soManyBools;
+	public void MuteEverything(bool muted){
+		mute = muted;
+		playSFX = !muted;
 	}
 }
