@@ -10,14 +10,14 @@ public class PowerUp : MonoBehaviour {
 	public int powerUpInt;
 	
 	public ObjectTracker objectTracker;
-	private PowerUpController pwrUpCon;
+	private PowerUpController powerUpController;
 	public AudioClip pickUpSfx;
 	private ParticleController particle;
 
 	void Awake () {
 		player = GameObject.Find("Player");
 		gameController = GameObject.Find("GameController");
-		pwrUpCon = gameController.GetComponent<PowerUpController>();
+		powerUpController = gameController.GetComponent<PowerUpController>();
 		particle = GetComponent<ParticleController>();
 	}
 
@@ -37,7 +37,7 @@ public class PowerUp : MonoBehaviour {
 		if (powerUpInt == 5){
 			Stats.instance.multiShotLevel++;
 		}
-		pwrUpCon.AddPieceOfJunk(powerUpInt);
+		powerUpController.AddPieceOfJunk(powerUpInt);
 		if (particle != null){
 			particle.OnDead();
 		}

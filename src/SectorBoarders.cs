@@ -79,11 +79,11 @@ public class SectorBoarders : MonoBehaviour {
 
         float circumference = radius * 2f * Mathf.PI;
         // Degree step giving about 0.75 asteroids per unit of arc; for radius 100 the
-        // circumference is about 628, so numJump is about 0.76.
-        float numJump = 360f / (circumference * 0.75f);
+        // circumference is about 628, so degreeStep is about 0.76.
+        float degreeStep = 360f / (circumference * 0.75f);
 
-        // The cast truncates the step, so a numJump below 1 becomes 0 and the loop never advances.
-        for (int i = from; i < to; i += (int)numJump) {
+        // The cast truncates the step, so a degreeStep below 1 becomes 0 and the loop never advances.
+        for (int i = from; i < to; i += (int)degreeStep) {
             Vector2 position = new Vector2(transform.position.x + radius * Mathf.Sin(i * Mathf.Deg2Rad),
                 transform.position.y + radius * Mathf.Cos(i * Mathf.Deg2Rad));
             gridController.addToGrid(new SpawnableGameObject(position, Quaternion.identity, boarder[Random.Range(0, boarder.Length)].name), true);

@@ -185,12 +185,12 @@ public class Stats : MonoBehaviour {
     {
         // The saved total is added to this run's distance only while a game is playing, so a
         // finished run is not counted twice.
-        int val = GameSaveManager.instance.GetTotalDistance(star);
+        int totalDistance = GameSaveManager.instance.GetTotalDistance(star);
         if (menuController.GamePlaying())
         {
-            val += distance;
+            totalDistance += distance;
         }
-        return val;
+        return totalDistance;
 
     }
 
@@ -513,9 +513,9 @@ public class Stats : MonoBehaviour {
         return money;
     }
 
-    public void SetSector(int i)
+    public void SetSector(int newSector)
     {
-        sector = i;
+        sector = newSector;
     }
 
     public int GetSector()

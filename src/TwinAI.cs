@@ -356,7 +356,6 @@ public class TwinAI : MonoBehaviour {
 
 	void MoveForward() {
 		Vector2 forceDirection = playerPosition - (Vector2)transform.position;
-		forceDirection = new Vector2 (forceDirection.x, forceDirection.y);
 		forceDirection.Normalize();
 		GetComponent<Rigidbody2D>().AddForce(forceDirection * forwardSpeed);
 		GetComponent<Rigidbody2D>().velocity = Vector3.ClampMagnitude (GetComponent<Rigidbody2D>().velocity, doubleSpeedClamp);
